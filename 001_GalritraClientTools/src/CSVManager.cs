@@ -1,0 +1,65 @@
+using System;
+using System.Data;
+using System.IO;
+
+namespace Galritra.ClientTools
+{
+    /// <summary>
+    /// primary purpose is to parse a csv file into a datatable.
+    /// </summary>
+    internal class CSVManager : ICSVManager
+    {
+        /// <summary>
+        /// reads a .csv file and parses its contents into a <see cref="DataTable"/> that is returned.
+        /// Delimiters embedded within double quoted values are supported.
+        /// </summary>
+        /// <param name="filePath"></param>
+        /// <param name="delimiter"></param>
+        /// <returns>the contents of the csv file as a <see cref="DataTable"/> </returns>
+        public DataTable ReadCsv(string filePath, char delimiter = ',')
+        {
+            // The first line supplies the column names, so an empty file throws here because
+            // ReadLine returns null.
+            DataTable dt = new DataTable();
+
+            using (StreamReader sr = new StreamReader(filePath))
+            {
+                string[] headers = sr.ReadLine().Split(delimiter);
+                foreach (string header in headers)
+                {
+                    dt.Columns.Add(header);
+                }
+                while (!sr.EndOfStream)
+                {
+                    //need to allow for delimiters within a quoted cell value eg "part 1, part 2"
+                    string[] rows = sr.ReadLine().Split(delimiter);
+
+                    DataRow dr = dt.NewRow();
+                    int row = 0;
+                    // Cells are filled per header, so extra fields in a row are dropped and
+                    // missing ones become empty strings.
+                    for (int i = 0; i < headers.Length; i++)
+                    {
+                        dr[i] = row <= rows.Length - 1 ? rows[row] : string.Empty;
+                        // A cell that opens with a quote but does not close it was split at an
+                        // embedded delimiter; later pieces are glued back with the delimiter until
+                        // one ends with a quote or the row runs out. Quotes are kept in the value.
+                        if (dr[i].ToString().StartsWith("\"") && !dr[i].ToString().EndsWith("\"") && row < rows.Length - 1)
+                        {
+                            do
+                            {
+                                row++;
+                                dr[i] = string.Format("{0}{1}{2}", dr[i], delimiter, rows[row]);
+                            } while (!dr[i].ToString().EndsWith("\"") && row < rows.Length - 1);
+                        }
+                        // Moves past the last piece consumed, so the next column starts after a
+                        // rejoined quoted value.
+                        row += 1;
+                    }
+                    dt.Rows.Add(dr);
+                }
+            }
+            return dt;
+        }
+    }
+}
