@@ -24,7 +24,7 @@ namespace Galritra.Logging
 
         void LogError(string message, TextWriter? textWriter = null);
 
-        void LogException(Exception ex, TextWriter? textWriter = null);
+        IMonitoredExecutionBlock LogException(Exception ex, TextWriter? textWriter = null);
 
         void LogMessage(string message, TextWriter? textWriter = null);
 

@@ -97,7 +97,7 @@ namespace Galritra.Logging
             }
         }
 
-        public void LogException(Exception ex, TextWriter? textWriter = null)
+        public IMonitoredExecutionBlock LogException(Exception ex, TextWriter? textWriter = null)
         {
             if (!disposed)
             {
@@ -107,6 +107,7 @@ namespace Galritra.Logging
                     textWriter.WriteLine(string.Format("Exception: '{0}' with message '{1}' (Correlation Id = {2})", ex.GetType(), ex.Message, executionContext.CorrelationId));
                 }
             }
+            return this;
         }
 
         public void LogMessage(string message, TextWriter? textWriter = null)

@@ -81,7 +81,8 @@ namespace IXDELIO.Models
     {
         None,
         Full,
-        OnlyDifferences
+        OnlyDifferences,
+        VALIDATION
     }
 
     /// <summary>

@@ -537,14 +537,14 @@ namespace IXDELIO.Revit.Addin
 			{
 				// For a validation, only non-matching features are listed; for other result types
 				// every feature is listed.
-				if (feature.Status != ValidationFeatureStatus.MATCHING || !isValidationResult)
+				if (feature.Status != ValidationFeatureStatus.OK || !isValidationResult)
 				{
 					result += result != string.Empty ? "; " : string.Empty;
 					result += string.Format(Properties.Resources.FeatureRow, feature.FeatureCode, feature.PortCode, feature.Status);
 
 					// Values are added only where the model and online value can differ or the
 					// feature is new online.
-					if (feature.Status == ValidationFeatureStatus.DIFFERENTVALUE || feature.Status == ValidationFeatureStatus.NEW)
+					if (feature.Status == ValidationFeatureStatus.DifferentValue || feature.Status == ValidationFeatureStatus.OnlyOnline)
 					{
 						result += string.Format(Properties.Resources.FeatureRowValues, this.GetValue(feature.ValueCAD), feature.UnitCodeCAD, this.GetValue(feature.ValueOnline), feature.UnitCodeOnline);
 					}

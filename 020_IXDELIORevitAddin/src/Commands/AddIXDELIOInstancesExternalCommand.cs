@@ -263,7 +263,7 @@ namespace IXDELIO.Revit.Addin.Commands
 													// in the group shares this one symbol.
 													var cadHostResult = revitHost.InsertCadContent(strCadContentPath, newTypename, firstProductByTypename.Properties, false, dataToProcess.CadMetadata);
 
-													if (cadHostResult.State == CADHostResultState.Success)
+													if (cadHostResult.State == CADHostResultState.Succeeded)
 													{
 														routingRuleItems.Add(new RoutingRuleItem
 														{
@@ -340,7 +340,7 @@ namespace IXDELIO.Revit.Addin.Commands
 													// This check runs for both the insert result and the
 													// write result. A failed insert is never followed by
 													// a write.
-													if (cadHostResult.State == CADHostResultState.Failure)
+													if (cadHostResult.State == CADHostResultState.Failed)
 													{
 														error.AppendLine($"{Properties.Resources.AddMultipleCadProductsError_ProcessingProduct}:");
 														error.AppendLine($"\t{Properties.Resources.AddMultipleCadProductsError_RfaPath}: {strCadContentPath}");
@@ -381,7 +381,7 @@ namespace IXDELIO.Revit.Addin.Commands
 															revitCadInstances.Add((Element)cadHostResult.CADObject, cadHostResult.Errors);
 														}
 
-														if (cadHostResult.State == CADHostResultState.Success)
+														if (cadHostResult.State == CADHostResultState.Succeeded)
 														{
 															routingRuleItems.Add(new RoutingRuleItem
 															{
@@ -402,7 +402,7 @@ namespace IXDELIO.Revit.Addin.Commands
 																}));
 														}
 
-														if (cadHostResult.State == CADHostResultState.Failure)
+														if (cadHostResult.State == CADHostResultState.Failed)
 														{
 															error.AppendLine($"{Properties.Resources.AddMultipleCadProductsError_ProcessingProduct}:");
 															error.AppendLine($"\t{Properties.Resources.AddMultipleCadProductsError_RfaPath}: {strCadContentPath}");
@@ -1015,10 +1015,10 @@ namespace IXDELIO.Revit.Addin.Commands
 			var cAdProperty = cadProperties?.FirstOrDefault(property => property.Code.Equals(cadPropertyMapping?.FeatureCode, StringComparison.OrdinalIgnoreCase));
 			switch (cadPropertyMapping?.Value)
 			{
-				case CADPropertyMappingValue.Code:
+				case CADPropertyMappingValue.ValueCode:
 					return cAdProperty?.Value.Code;
 
-				case CADPropertyMappingValue.Description:
+				case CADPropertyMappingValue.ValueDescription:
 					return cAdProperty?.Value.Description;
 
 				case CADPropertyMappingValue.NumericValue:
