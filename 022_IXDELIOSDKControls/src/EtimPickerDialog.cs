@@ -44,7 +44,7 @@ namespace IXDELIO.SDK.Controls
                 {
                     using (var dlg = OpenBrowser(accessToken, owner, caption, query, filters))
                     {
-                        if ((owner != null ? dlg.ShowDialog(owner) : dlg.ShowDialog()) == DialogResult.OK)
+                        if ((owner != null ? dlg.ShowDialog(owner) : dlg.ShowDialog()) == System.Windows.Forms.DialogResult.OK)
                         {
                             var id = filterResult?.Id ?? string.Empty;
                             var type = filterResult?.Type ?? "interface";
@@ -149,7 +149,7 @@ namespace IXDELIO.SDK.Controls
                     return;
                 Form f = (Form)browser.Parent;
                 f.Close();
-                f.DialogResult = DialogResult.OK;
+                f.DialogResult = System.Windows.Forms.DialogResult.OK;
             }
         }
     }
