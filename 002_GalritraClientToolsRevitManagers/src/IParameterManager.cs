@@ -253,14 +253,14 @@ namespace Galritra.ClientTools.Revit.Managers
         /// Adds a family parameter from a shared external definition; the overload below creates
         /// one by name and type instead.
         /// </summary>
-        FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, ExternalDefinition externalDefinition, GalritraBuiltInParameterGroup builtInParameterGroup, bool isInstance);
+        FamilyParameter AddFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager, ExternalDefinition externalDefinition, GalritraBuiltInParameterGroup builtInParameterGroup, bool isInstance);
 
-        FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, string name, GalritraBuiltInParameterGroup builtInParameterGroup, GalritraParameterType parameterType, bool isInstance);
+        FamilyParameter AddFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager, string name, GalritraBuiltInParameterGroup builtInParameterGroup, GalritraParameterType parameterType, bool isInstance);
 
         /// <summary>
         /// Looks up a family parameter that corresponds to a built-in parameter.
         /// </summary>
-        FamilyParameter GetFamilyManagerParameter(FamilyManager familyManager, GalritraBuiltInParameter builtInParameter);
+        FamilyParameter GetFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager, GalritraBuiltInParameter builtInParameter);
 
         /// <summary>
         /// Inserts a binding into the binding map under the given group; the result tells whether

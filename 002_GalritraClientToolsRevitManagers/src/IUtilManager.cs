@@ -58,7 +58,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="plane">The plane to find point on</param>
         /// <param name="point">The point</param>
         /// <returns>Closest point on plane</returns>
-        XYZ ClosestPointTo(Plane plane, XYZ point);
+        XYZ ClosestPointTo(Autodesk.Revit.DB.Plane plane, XYZ point);
 
         /// <summary>
         /// Calculates the closest point on a plane based on the plane & point as XYZ
@@ -136,7 +136,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="plane"></param>
         /// <param name="_2dPoint"></param>
         /// <returns></returns>
-        XYZ Evaluate2DPointOnPlane(Plane plane, UV _2dPoint);
+        XYZ Evaluate2DPointOnPlane(Autodesk.Revit.DB.Plane plane, UV _2dPoint);
 
         /// <summary>
         /// Converts a double Revit feet value to mm
@@ -207,7 +207,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="plane"></param>
         /// <param name="line"></param>
         /// <returns></returns>
-        XYZ GetInterSection(Plane plane, Line line);
+        XYZ GetInterSection(Autodesk.Revit.DB.Plane plane, Line line);
 
         /// <summary>
         /// Get the interseciton between two lines
@@ -414,7 +414,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="start"></param>
         /// <param name="direction"></param>
         /// <returns></returns>
-        XYZ ProjectLineToPlane(Plane plane, XYZ start, XYZ direction);
+        XYZ ProjectLineToPlane(Autodesk.Revit.DB.Plane plane, XYZ start, XYZ direction);
 
         /// <summary>
         /// Project vector onto XY, and then calculate the angle between them.

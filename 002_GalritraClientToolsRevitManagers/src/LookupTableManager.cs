@@ -178,7 +178,7 @@ namespace Galritra.ClientTools.Revit.Managers
                                 switch (errorInfo.FamilySizeTableErrorType)
                                 {
                                     case FamilySizeTableErrorType.InvalidSeparator:
-                                        throw new Exception("The CSV file header separator is not invalid. Valid header separators are comma(,), semicolon(;), colon(:), and pipe (|).");
+                                        throw new Exception("The CSV file header separator is invalid. Valid header separators are comma(,), semicolon(;), colon(:), and pipe (|).");
                                     case FamilySizeTableErrorType.InvalidHeaderValue:
                                         throw new Exception("Failed to parse the column header of the FamilySizeTable CSV file.", new Exception($"The header {errorInfo.InvalidHeaderText} in column {errorInfo.InvalidColumnIndex} is invalid."));
                                     case FamilySizeTableErrorType.NumberOfColumnsMismatch:

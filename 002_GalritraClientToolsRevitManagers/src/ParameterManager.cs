@@ -1227,7 +1227,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// For compatibility reasons, this is the only method available in this manager class and should be used for 
         /// shared parameters.
         /// </remarks>
-        public FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager,
+        public FamilyParameter AddFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager,
                                                       ExternalDefinition externalDefinition,
                                                       GalritraBuiltInParameterGroup builtInParameterGroup,
                                                       bool isInstance)
@@ -1249,7 +1249,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <remarks>
         /// For compatibility reasons, this method is not to be used for shared parameters.
         /// </remarks>
-        public FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager,
+        public FamilyParameter AddFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager,
                                                          string name,
                                                          GalritraBuiltInParameterGroup builtInParameterGroup,
                                                          GalritraParameterType parameterType,
@@ -1264,7 +1264,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="familyManager">The family manager.</param>
         /// <param name="builtInParameter">The build in parameter.</param>
         /// <returns>Returns an existing <see cref="FamilyParameter"/> if present, otherwise <c>null</c>.</returns>
-        public FamilyParameter GetFamilyManagerParameter(FamilyManager familyManager,
+        public FamilyParameter GetFamilyManagerParameter(Autodesk.Revit.DB.FamilyManager familyManager,
                                                               GalritraBuiltInParameter builtInParameter)
         {
             return revitProvider.GetFamilyManagerParameter(familyManager, builtInParameter);
@@ -1414,7 +1414,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <returns></returns>
         public string GetLabelFor(GalritraBuiltInParameter galritraBuiltInParameter)
         {
-            return LabelUtils.GetLabelFor(galritraBuiltInParameter);
+            return LabelUtils.GetLabelFor((BuiltInParameter)galritraBuiltInParameter);
         }
 
         /// <summary>

@@ -15,6 +15,12 @@ namespace Galritra.ClientTools.Revit.Models
         PROJECTINFO,
         ALLFAMILIES,
         ALLMODEL,
+        All,
+        UsedInModel,
+        AllModelCategories,
+        ProjectGridsModelView,
+        ProjectInformation,
+        ByCategory,
     }
 
     /// <summary>

@@ -31,6 +31,20 @@ namespace Galritra.ClientTools.Revit.Provider
         }
 
         /// <summary>
+        /// The display unit the document uses for the definition's unit type, boxed; null when the
+        /// document or definition is missing or the unit type has no display units.
+        /// </summary>
+        public virtual object GetDisplayUnits(Document document, InternalDefinition definition)
+        {
+            if (document == null || definition == null || !UnitUtils.GetValidUnitTypes().Contains(definition.UnitType))
+            {
+                return null;
+            }
+
+            return document.GetUnits().GetFormatOptions(definition.UnitType).DisplayUnits;
+        }
+
+        /// <summary>
         /// Copies the model's systems into a new list; a null ElectricalSystems set yields an empty
         /// list rather than null.
         /// </summary>
@@ -240,12 +254,12 @@ namespace Galritra.ClientTools.Revit.Provider
         /// </summary>
         public virtual void SetEntityData<T>(string fieldName, T value, Entity entity, GalritraDisplayUnitType revitDisplayUnitType)
         {
-            entity.Set<T>(fieldName, value, revitDisplayUnitType);
+            entity.Set<T>(fieldName, value, (DisplayUnitType)revitDisplayUnitType);
         }
 
         public virtual T GetEntityData<T>(string fieldName, Entity entity, GalritraDisplayUnitType revitDisplayUnitType)
         {
-            return entity.Get<T>(fieldName, revitDisplayUnitType);
+            return entity.Get<T>(fieldName, (DisplayUnitType)revitDisplayUnitType);
         }
 
         public virtual void SetSchemaUnitType(FieldBuilder fieldBuilder, GalritraUnitType unitType)
@@ -255,7 +269,7 @@ namespace Galritra.ClientTools.Revit.Provider
                 return;
             }
 
-            fieldBuilder.SetUnitType(unitType);
+            fieldBuilder.SetUnitType((UnitType)unitType);
         }
 
         /// <summary>
@@ -415,7 +429,7 @@ namespace Galritra.ClientTools.Revit.Provider
 
         public virtual string GetTypeCatalogString(GalritraDisplayUnitType displayUnitType)
         {
-            return UnitUtils.GetTypeCatalogString(displayUnitType);
+            return UnitUtils.GetTypeCatalogString((DisplayUnitType)displayUnitType);
         }
 
         /// <summary>
@@ -473,12 +487,12 @@ namespace Galritra.ClientTools.Revit.Provider
 
         public virtual GalritraParameterType GetParameterType(Definition definition)
         {
-            return definition.ParameterType;
+            return (GalritraParameterType)definition.ParameterType;
         }
 
         public virtual GalritraBuiltInParameterGroup GetParameterGroup(Definition definition)
         {
-            return definition.ParameterGroup;
+            return (GalritraBuiltInParameterGroup)definition.ParameterGroup;
         }
 
         /// <summary>
@@ -494,27 +508,27 @@ namespace Galritra.ClientTools.Revit.Provider
 
         public virtual ExternalDefinitionCreationOptions CreateExternalDefinitionCreationOptions(string name, GalritraParameterType parameterType)
         {
-            return new ExternalDefinitionCreationOptions(name, parameterType);
+            return new ExternalDefinitionCreationOptions(name, (Autodesk.Revit.DB.ParameterType)parameterType);
         }
 
         public virtual FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, ExternalDefinition externalDefinition, GalritraBuiltInParameterGroup builtInParameterGroup, bool isInstance)
         {
-            return familyManager.AddParameter(externalDefinition, builtInParameterGroup, isInstance);
+            return familyManager.AddParameter(externalDefinition, (BuiltInParameterGroup)builtInParameterGroup, isInstance);
         }
 
         public virtual FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, string name, GalritraBuiltInParameterGroup builtInParameterGroup, GalritraParameterType parameterType, bool isInstance)
         {
-            return familyManager.AddParameter(name, builtInParameterGroup, parameterType, isInstance);
+            return familyManager.AddParameter(name, (BuiltInParameterGroup)builtInParameterGroup, (Autodesk.Revit.DB.ParameterType)parameterType, isInstance);
         }
 
         public virtual FamilyParameter GetFamilyManagerParameter(FamilyManager familyManager, GalritraBuiltInParameter builtInParameter)
         {
-            return familyManager.get_Parameter(builtInParameter);
+            return familyManager.get_Parameter((BuiltInParameter)builtInParameter);
         }
 
         public virtual bool InsertParameterBinding(BindingMap bindingMap, Definition definition, Binding elementBinding, GalritraBuiltInParameterGroup parameterGroup)
         {
-            return bindingMap.Insert(definition, elementBinding, parameterGroup);
+            return bindingMap.Insert(definition, elementBinding, (BuiltInParameterGroup)parameterGroup);
         }
 
         /// <summary>
@@ -581,11 +595,11 @@ namespace Galritra.ClientTools.Revit.Provider
         }
 
         /// <summary>
-        /// Relies on the implicit conversion between GalritraDisplayUnitType and DisplayUnitType.
+        /// GalritraDisplayUnitType carries the values of DisplayUnitType, so a cast converts it.
         /// </summary>
         private DisplayUnitType GetDisplayUnitType(GalritraDisplayUnitType revitUnitType)
         {
-            return revitUnitType;
+            return (DisplayUnitType)revitUnitType;
         }
     }
 }

@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace Galritra.ClientTools.Revit.Provider
 {
-    public static class Revit2021DependencyInjection
+    public static partial class Revit2021DependencyInjection
     {
         /// <summary>
         /// It adds the provider for the Revit 2021 version.

@@ -5,7 +5,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace Galritra.ClientTools.Revit.Provider
 {
-    public static class Revit2021DependencyInjection
+    public static partial class Revit2021DependencyInjection
     {
         /// <summary>
         /// TryAddScoped skips registration if any IRevitProvider is already registered, so an

@@ -68,7 +68,7 @@ namespace Galritra.ClientTools.Revit.Provider
             }
             else
             {
-                parameter = element.get_Parameter(builtInParameter);
+                parameter = element.get_Parameter((BuiltInParameter)builtInParameter);
             }
           
             return parameter;
@@ -89,12 +89,12 @@ namespace Galritra.ClientTools.Revit.Provider
         }
 
         /// <summary>
-        /// True only when the definition's data type identifier equals the identifier resolved for
+        /// True only when the definition's parameter type identifier equals the identifier resolved for
         /// the built-in parameter.
         /// </summary>
         public override bool IsDefinitionOfBuiltInParameter(Definition definition, GalritraBuiltInParameter builtInParameter)
         {
-            return definition.GetDataType() == GetForgeTypeId(builtInParameter);
+            return (definition as InternalDefinition)?.GetParameterTypeId() == GetForgeTypeId(builtInParameter);
         }
 
 
@@ -218,7 +218,7 @@ namespace Galritra.ClientTools.Revit.Provider
 
             if (ParameterUtils.IsBuiltInGroup(forgeTypeId))
             {
-                parameterGroup = ParameterUtils.GetBuiltInParameterGroup(forgeTypeId);
+                parameterGroup = (GalritraBuiltInParameterGroup)ParameterUtils.GetBuiltInParameterGroup(forgeTypeId);
             }
 
             return parameterGroup;
@@ -240,7 +240,7 @@ namespace Galritra.ClientTools.Revit.Provider
 
             try
             {
-                forgeTypeId = ParameterUtils.GetParameterTypeId(builtInParameter);
+                forgeTypeId = ParameterUtils.GetParameterTypeId((BuiltInParameter)builtInParameter);
             }
             catch
             {
@@ -804,7 +804,7 @@ namespace Galritra.ClientTools.Revit.Provider
 
             try
             {
-                forgeTypeId = ParameterUtils.GetParameterGroupTypeId(builtInParameterGroup);
+                forgeTypeId = ParameterUtils.GetParameterGroupTypeId((BuiltInParameterGroup)builtInParameterGroup);
             }
             catch
             {
