@@ -25,7 +25,7 @@ using Document = Autodesk.Revit.DB.Document;
 namespace IXDELIO.Revit.Addin.Commands
 {
 	[Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
-	internal class AddIXDELIOInstancesExternalCommand : IExternalCommand
+	public class AddIXDELIOInstancesExternalCommand : IExternalCommand
 	{
 		private const int MaxExpandedContentLength = 30000;
 

@@ -14,7 +14,7 @@ namespace IXDELIO.Revit.Addin.Commands
 {
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    class ExportSales5ExternalCommand : IExternalCommand
+    public class ExportSales5ExternalCommand : IExternalCommand
     {
         /// <summary>
         /// The Revit API Execute method as required for the IExternalCommand interface.

@@ -16,7 +16,7 @@ namespace IXDELIO.Revit.Addin.Commands
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    class PublishIXDELIODefinitionExternalCommand : IExternalCommand
+    public class PublishIXDELIODefinitionExternalCommand : IExternalCommand
     {
         /// <summary>
         /// The Revit API Execute method as required for the IExternalCommand interface.

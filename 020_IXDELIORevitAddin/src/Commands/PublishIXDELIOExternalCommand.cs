@@ -12,7 +12,7 @@ namespace IXDELIO.Revit.Addin.Commands
 {
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    class PublishIXDELIOExternalCommand : IExternalCommand
+    public class PublishIXDELIOExternalCommand : IExternalCommand
     {
         /// <summary>
         /// The Revit API Execute method as required for the IExternalCommand interface.

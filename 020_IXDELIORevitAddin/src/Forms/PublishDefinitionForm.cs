@@ -7,13 +7,11 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Galritra.ClientTools.Revit.Models;
-using Galritra.Revit.Ribbon.API;
 using Galritra.ServiceProvider;
 using Microsoft.Extensions.DependencyInjection;
 using IXDELIO.Models;
 using IXDELIO.Revit.Addin.Properties;
 using IXDELIO.SDK;
-using Autodesk.Revit.UI;
 
 namespace IXDELIO.Revit.Addin.Forms
 {

@@ -105,7 +105,9 @@ namespace IXDELIO.Revit.Addin.Models
                 || partCategory == PartCategory.Cable
                 || partCategory == PartCategory.Conduit
                 || partCategory == PartCategory.CableTray
-                || partCategory == PartCategory.FabricationDuct;
+                || partCategory == PartCategory.FabricationDuct
+                || partCategory == PartCategory.CableCarrierFitting || partCategory == PartCategory.CableCarrierSegment || partCategory == PartCategory.ConduitSegment
+                || partCategory == PartCategory.DuctFitting || partCategory == PartCategory.DuctSegment || partCategory == PartCategory.Duct || partCategory == PartCategory.PipeSegment;
         }
 
         public void PopulateCadProductsByTypename()

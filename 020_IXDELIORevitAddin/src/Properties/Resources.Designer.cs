@@ -725,6 +725,13 @@ namespace IXDELIO.Revit.Addin.Properties {
             }
         }
         
+        internal static global::System.Drawing.Icon Logo_UOB {
+            get {
+                object obj = ResourceManager.GetObject("Logo_UOB", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
+        
         internal static global::System.Drawing.Bitmap Logout {
             get {
                 object obj = ResourceManager.GetObject("Logout", resourceCulture);

@@ -4,7 +4,6 @@ using System.Data;
 using System.Text;
 using IXDELIO.Models;
 using IXDELIO.SDK.Converters;
-using IXDELIO.SDK.Helpers;
 
 namespace IXDELIO.Revit.Addin.Utilities
 {

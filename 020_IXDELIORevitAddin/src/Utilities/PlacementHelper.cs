@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Galritra.Logging;
-using Galritra.Revit.Ribbon.API.Models;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using System;

@@ -33,13 +33,15 @@ namespace Autodesk.Revit.DB
         public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
         public bool IsValidObject => document.IsValidObject;
 
-        public FailureHandlingOptions GetFailureHandlingOptions() => new FailureHandlingOptions();
-        public void SetFailureHandlingOptions(FailureHandlingOptions options) { }
+        private FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
+
+        public FailureHandlingOptions GetFailureHandlingOptions() => failureHandlingOptions;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) { failureHandlingOptions = options ?? new FailureHandlingOptions(); }
 
         public TransactionStatus Start()
         {
             if (string.IsNullOrEmpty(name)) throw new Exceptions.InvalidOperationException("A transaction needs a name to start.");
-            if (status != TransactionStatus.Uninitialized) throw new Exceptions.InvalidOperationException("The transaction has already been started.");
+            if (status == TransactionStatus.Started) throw new Exceptions.InvalidOperationException("The transaction has already been started.");
             if (document.closed) throw new Exceptions.InvalidObjectException("The document is closed.");
             if (document.activeTransaction != null) throw new Exceptions.InvalidOperationException("Another transaction is already open in the document.");
             snapshot = Internal.Snapshot.Take(document);
@@ -58,6 +60,10 @@ namespace Autodesk.Revit.DB
         {
             EnsureStarted();
             if (document.openSubTransactions.Count > 0) throw new Exceptions.InvalidOperationException("A sub-transaction is still open.");
+            // The stand-in has no geometry engine, so no failure is ever posted; the preprocessor still sees
+            // the (empty) failure list at commit and may ask for a roll back.
+            if (failureHandlingOptions.Preprocessor?.PreprocessFailures(new FailuresAccessor()) == FailureProcessingResult.ProceedWithRollBack)
+                return RollBack();
             document.activeTransaction = null;
             snapshot = null;
             document.isModified = true;
@@ -199,8 +205,54 @@ namespace Autodesk.Revit.DB
         public FailureHandlingOptions SetClearAfterRollback(bool clear) => this;
         public FailureHandlingOptions SetForcedModalHandling(bool modal) => this;
         public FailureHandlingOptions SetDelayedMiniWarnings(bool delayed) => this;
-        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => this;
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
+        internal IFailuresPreprocessor Preprocessor { get; private set; }
     }
 
-    public partial interface IFailuresPreprocessor { }
+    public partial interface IFailuresPreprocessor
+    {
+        FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
+    }
+
+    public enum FailureProcessingResult
+    {
+        Continue = 0,
+        ProceedWithRollBack = 1,
+        ProceedWithCommit = 2,
+        WaitForUserInput = 3
+    }
+
+    public enum FailureSeverity
+    {
+        None = 0,
+        Warning = 1,
+        Error = 2,
+        DocumentCorruption = 3
+    }
+
+    /// <summary>One failure posted in a transaction.</summary>
+    public partial class FailureMessageAccessor
+    {
+        private readonly string description;
+        private readonly FailureSeverity severity;
+
+        internal FailureMessageAccessor(string description, FailureSeverity severity)
+        {
+            this.description = description;
+            this.severity = severity;
+        }
+
+        public string GetDescriptionText() => description;
+        public FailureSeverity GetSeverity() => severity;
+    }
+
+    /// <summary>The failures of a committing transaction, as the preprocessor sees them.</summary>
+    public partial class FailuresAccessor
+    {
+        private readonly System.Collections.Generic.List<FailureMessageAccessor> messages = new System.Collections.Generic.List<FailureMessageAccessor>();
+
+        public System.Collections.Generic.IList<FailureMessageAccessor> GetFailureMessages() => messages.ToArray();
+        public void DeleteWarning(FailureMessageAccessor message) { messages.Remove(message); }
+        public void ResolveFailure(FailureMessageAccessor message) { messages.Remove(message); }
+    }
 }

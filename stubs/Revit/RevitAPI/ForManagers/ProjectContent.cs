@@ -8,6 +8,7 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 
 [assembly: InternalsVisibleTo("Galritra.Revit.Managers.Tests")]
+[assembly: InternalsVisibleTo("IXDELIO.Revit.Addin.Jobs.Tests")]
 
 namespace Autodesk.Revit.DB
 {

@@ -1,5 +1,6 @@
 // Stand-in for the Revit API: family size tables (lookup tables). A family keeps its tables by name; they are
-// imported from and exported to CSV text whose first line is the header ("key,name##type##unit,...").
+// imported from and exported to CSV text whose first line is the header ("key,name##type##unit,..."); values
+// with a separator or quote are quoted.
 // A family loaded into a project brings the tables of its family document.
 using System;
 using System.Collections.Generic;
@@ -119,7 +120,7 @@ namespace Autodesk.Revit.DB
             }
 
             char separator = lines[0][separatorIndex];
-            List<string> headers = lines[0].Split(separator).Select(h => h.Trim()).ToList();
+            List<string> headers = SplitLine(lines[0], separator);
             for (int column = 1; column < headers.Count; column++)
             {
                 string[] parts = headers[column].Split(new[] { "##" }, StringSplitOptions.None);
@@ -135,7 +136,7 @@ namespace Autodesk.Revit.DB
             var table = new FamilySizeTable { headers = headers };
             for (int row = 1; row < lines.Length; row++)
             {
-                List<string> cells = lines[row].Split(separator).Select(c => c.Trim()).ToList();
+                List<string> cells = SplitLine(lines[row], separator);
                 if (cells.Count != headers.Count)
                 {
                     errorInfo.FamilySizeTableErrorType = FamilySizeTableErrorType.NumberOfColumnsMismatch;
@@ -155,10 +156,32 @@ namespace Autodesk.Revit.DB
         {
             FamilySizeTable table = GetSizeTable(tableName);
             if (table == null) return false;
-            var lines = new List<string> { string.Join(",", table.headers) };
-            lines.AddRange(table.rows.Select(r => string.Join(",", r)));
+            var lines = new List<string> { string.Join(",", table.headers.Select(Quote)) };
+            lines.AddRange(table.rows.Select(r => string.Join(",", r.Select(Quote))));
             File.WriteAllLines(filePath, lines);
             return true;
+        }
+
+        /// <summary>A value with a separator or quote is written in quotes, its quotes doubled.</summary>
+        private static string Quote(string value) =>
+            value.IndexOfAny(new[] { ',', '"' }) >= 0 ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
+
+        /// <summary>Splits a line at the separator outside quotes; quoted values lose their quotes.</summary>
+        private static List<string> SplitLine(string line, char separator)
+        {
+            var cells = new List<string>();
+            var cell = new System.Text.StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char c = line[i];
+                if (c == '"' && quoted && i + 1 < line.Length && line[i + 1] == '"') { cell.Append('"'); i++; }
+                else if (c == '"') quoted = !quoted;
+                else if (c == separator && !quoted) { cells.Add(cell.ToString().Trim()); cell.Clear(); }
+                else cell.Append(c);
+            }
+            cells.Add(cell.ToString().Trim());
+            return cells;
         }
     }
 }
