@@ -1,6 +1,6 @@
 // Stand-in host (stubs/RevitHost): the example program that does the CAD host's part for an add-in.
 //
-//   RevitHost.exe <manifest.addin> [document.rvt|.rfa] [--command <FullClassName>] [--version <year>] [--dismiss-dialogs]
+//   RevitHost.exe <manifest.addin> [document.rvt|.rfa] [--command <FullClassName>] [--version <year>] [--select all|<id,...>] [--dismiss-dialogs]
 //
 // It starts the add-ins of the manifest (OnStartup), opens the document (a new empty project when none is named),
 // shows the main window with the add-ins' commands and calls OnShutdown when the window closes.
@@ -10,12 +10,15 @@
 // --dismiss-dialogs closes every dialog (also the add-in's own forms and message boxes) that is still open after
 // two seconds, after writing its class, title and texts to the output: for unattended runs.
 // --version sets the host version the add-in sees (default 2023).
+// --select selects elements of the opened document, as the user does before running a command: all model elements
+// or the listed element ids.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace RevitHost
@@ -27,7 +30,7 @@ namespace RevitHost
         [STAThread]
         private static int Main(string[] args)
         {
-            string manifest = null, document = null, commandName = null, version = "2023";
+            string manifest = null, document = null, commandName = null, version = "2023", select = null;
             var dismissDialogs = false;
             for (var i = 0; i < args.Length; i++)
             {
@@ -38,6 +41,9 @@ namespace RevitHost
                         break;
                     case "--version" when i + 1 < args.Length:
                         version = args[++i];
+                        break;
+                    case "--select" when i + 1 < args.Length:
+                        select = args[++i];
                         break;
                     case "--dismiss-dialogs":
                         dismissDialogs = true;
@@ -78,7 +84,15 @@ namespace RevitHost
             try
             {
                 host.LoadManifest(manifest);
-                form.ShowDocument(host.OpenDocument(document));
+                var uiDocument = host.OpenDocument(document);
+                if (select != null)
+                {
+                    uiDocument.Selection.SetElementIds(select == "all"
+                        ? new FilteredElementCollector(uiDocument.Document).WhereElementIsNotElementType().ToElementIds()
+                        : select.Split(',').Select(id => new ElementId(int.Parse(id))).ToList());
+                }
+
+                form.ShowDocument(uiDocument);
             }
             catch (Exception exception)
             {
@@ -144,7 +158,7 @@ namespace RevitHost
 
         private static int Usage()
         {
-            Console.Error.WriteLine("Usage: RevitHost.exe <manifest.addin> [document.rvt|.rfa] [--command <FullClassName>] [--version <year>] [--dismiss-dialogs]");
+            Console.Error.WriteLine("Usage: RevitHost.exe <manifest.addin> [document.rvt|.rfa] [--command <FullClassName>] [--version <year>] [--select all|<id,...>] [--dismiss-dialogs]");
             return ExitHostError;
         }
     }
