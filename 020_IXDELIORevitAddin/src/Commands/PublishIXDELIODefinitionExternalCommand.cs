@@ -45,6 +45,7 @@ namespace IXDELIO.Revit.Addin.Commands
                         FamilyHelper familyHelper = new FamilyHelper();
                         familyHelper.PublishDefinition(form.CadProductDefinition, form.FamilyInfo);
                         MessageBox.Show(Properties.Resources.PublishDefinition_Succeeded, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return Result.Succeeded;
                     }
                 }
             }
@@ -56,7 +57,7 @@ namespace IXDELIO.Revit.Addin.Commands
             {
                 MessageBox.Show(Properties.Resources.MessageBoxCadContentDownloadError_Text, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            // Cancel, success and handled errors all return Failed to Revit.
+            // Cancel, a release from the form and handled errors return Failed to Revit.
             return Result.Failed;
         }
     }

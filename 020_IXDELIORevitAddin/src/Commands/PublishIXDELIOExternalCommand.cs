@@ -55,6 +55,7 @@ namespace IXDELIO.Revit.Addin.Commands
                         FamilyHelper familyHelper = new FamilyHelper();
                         familyHelper.PublishFamily(form.FamilyInfo, form.CADStandardFileNames, form.TypeSuffix, false);
                         MessageBox.Show(Properties.Resources.Publish_Succeeded, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return Result.Succeeded;
                     }
                 }
             }
@@ -70,7 +71,7 @@ namespace IXDELIO.Revit.Addin.Commands
             {
                 ServicePointManager.SecurityProtocol = securityProtocol;
             }
-            // Succeeded is never returned, even after a successful publish or a cancelled dialog.
+            // A cancelled dialog and handled errors return Failed.
             return Result.Failed;
         }
     }

@@ -378,7 +378,7 @@ namespace IXDELIO.Revit.Addin.Forms
             xmlWriter.WriteEndElement(); // Close ModellingClass element
 
             // Write the classification characteristics
-            foreach (var parameter in FamilyInfo.Parameters)
+            foreach (var parameter in familyTypeInfo.Parameters)
             {
                 // Characteristic parameters are named PREFIX_CODE_PORT with an "EC" or "MC" prefix
                 // in any case; all other parameters are skipped. For "EC_X_Y", fields[1] is "X"
@@ -390,9 +390,8 @@ namespace IXDELIO.Revit.Addin.Forms
                     continue;
                 }
 
-                // Names are taken from the form-level FamilyInfo, but values come from this type's
-                // own parameters by exact, case-sensitive name. A characteristic missing from the
-                // type, or with an empty value, is left out entirely rather than written empty.
+                // Values come from this type's own parameters by exact, case-sensitive name. A
+                // characteristic with an empty value is left out entirely rather than written empty.
                 var param = familyTypeInfo.Parameters.FirstOrDefault(p => p.Name.Equals(parameter.Name));
                 if (param == null || string.IsNullOrEmpty(param.Value))
                 {
