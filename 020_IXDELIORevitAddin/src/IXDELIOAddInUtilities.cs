@@ -60,6 +60,7 @@ namespace IXDELIO.Revit.Addin
             { "lx", GalritraParameterType.Illuminance },
             { "cd", GalritraParameterType.LuminousIntensity },
             { "s", GalritraParameterType.Time }, { "min", GalritraParameterType.Time }, { "h", GalritraParameterType.Time },
+            { "EU570448", GalritraParameterType.Length }, { "EU570056", GalritraParameterType.HVACPressure }, { "EU570089", GalritraParameterType.Power }, { "EU570073", GalritraParameterType.HVACTemperature },
         };
 
         /// <summary>
