@@ -15,13 +15,15 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
     /// What the host example does, on a UI thread of its own: a main window, the add-in started from its
     /// manifest, then the window's message loop, in which the commands run. A WinForms timer answers the
     /// dialogs: message boxes are noted and closed, every other form (the login dialog signs in by itself)
-    /// is offered to the answer of the running step until it takes it.
+    /// is offered to the answer of the running step until it takes it. Forms still open two minutes
+    /// after a step started are closed.
     /// </summary>
     internal sealed class HostRun : IDisposable
     {
         private readonly HashSet<Form> answered = new HashSet<Form>();
         private Form window;
         private Func<Form, bool> answer;
+        private DateTime deadline = DateTime.UtcNow.AddMinutes(2);
 
         /// <summary>
         /// Starts the add-in; the forms it shows at start are offered to the answer.
@@ -56,7 +58,11 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
         /// </summary>
         public List<string> Messages { get; } = new List<string>();
 
-        public T OnUIThread<T>(Func<T> function) => (T)window.Invoke(function);
+        public T OnUIThread<T>(Func<T> function)
+        {
+            deadline = DateTime.UtcNow.AddMinutes(2);
+            return (T)window.Invoke(function);
+        }
 
         /// <summary>
         /// Runs the manifest's command on the active document as the host's menu does.
@@ -101,7 +107,18 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
         {
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (form == window || !form.Visible || answered.Contains(form))
+                if (form == window || !form.Visible)
+                {
+                    continue;
+                }
+
+                if (DateTime.UtcNow > deadline)
+                {
+                    form.Close();
+                    continue;
+                }
+
+                if (answered.Contains(form))
                 {
                     continue;
                 }

@@ -7,7 +7,9 @@ using Autodesk.Revit.DB;
 using Result = Autodesk.Revit.UI.Result;
 using IXDELIO.Models;
 using IXDELIO.Revit.Addin.Models;
+using IXDELIO.SDK;
 using IXDELIO.SDK.Tests;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using RevitHost;
@@ -171,7 +173,78 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
             var syntax = JsonConvert.DeserializeObject<List<TypenameSyntaxItem>>(new ExtensibleStorageProjectHelper(document).GetIXDELIOTypenameData());
             Assert.Equal(new[] { "Brand", "Productcode" }, syntax.Select(item => item.FieldType.ToString()));
             Assert.Equal(new[] { "Dash", "None" }, syntax.Select(item => item.DelimiterType.ToString()));
+        }
 
+        [Fact]
+        public void SearchAndAddNamesTheTypeByTheProjectsSyntaxAndTheFileByTheStandard()
+        {
+            Registered();
+            run = new HostRun();
+            var document = run.OnUIThread(() => run.Host.OpenDocument(null).Document);
+            // What the settings keep: the standard for the user, the syntax in the project.
+            new RegistryHelper().SetStandard(ModellingStandard);
+            var syntax = new[]
+            {
+                new TypenameSyntaxItem { FieldType = TypenameFieldType.Brand, DelimiterType = TypenameDelimiterType.Dash },
+                new TypenameSyntaxItem { FieldType = TypenameFieldType.Productcode, DelimiterType = TypenameDelimiterType.None }
+            };
+            run.OnUIThread(() => new ExtensibleStorageProjectHelper(document).SetIXDELIOTypenameData(JsonConvert.SerializeObject(syntax)));
+
+            // The valve's content is released again with a file name for each standard.
+            run.OnUIThread(() =>
+            {
+                IXDELIOAddInUtilities.AuthorizeIXDELIO();
+                var client = ApplicationGlobals.ApplicationContext.GetService<IUOLClient>();
+                var etim = new ETIM { ClassCode = "EC010101", ClassCodeVersion = "1", ModelCode = "MC000101", ModelCodeVersion = "1" };
+                var application = new CADApplication { Name = "Revit", Version = "2019|2020|2021|2022|2023" };
+                using (var content = File.OpenRead(Path.Combine(server.DataFolder, "content", "aquaflow-ball-valve", "1.0.rfa")))
+                {
+                    client.PublishContentAsync(content, new[]
+                    {
+                        new CADMetadata
+                        {
+                            Application = application, Etim = etim, Type = "Template", LanguageCode = "nl|en", BaseFilename = "Aquaflow ball valve", FileExtension = "rfa", Category = "GenericModel",
+                            StandardFilenames = new List<CADStandardFileName>
+                            {
+                                new CADStandardFileName { StandardId = new Guid("6f1c1f7e-3c1a-4f7e-9a51-0c2b6d1e8a01"), Filename = "Valve NL-SfB" },
+                                new CADStandardFileName { StandardId = ModellingStandard, Filename = "Valve modelling standard" }
+                            }
+                        }
+                    }).Wait();
+                }
+
+                client.ReleaseContentAsync(application, etim, "with standard file names", "Template", "nl|en").Wait();
+                return true;
+            });
+
+            var proposal = new List<string>();
+            var outcome = run.Run("AddIXDELIOInstancesExternalCommand", form =>
+            {
+                if (form.Name == "InputBox")
+                {
+                    proposal.AddRange(HostRun.Texts(form));
+                    HostRun.Find<Button>(form, "buttonOK").PerformClick();
+                    return true;
+                }
+
+                if (form.Text == "Pick point")
+                {
+                    // The new type is offered for placement; the user places none.
+                    HostRun.Find<Button>(form, "cancel").PerformClick();
+                    return true;
+                }
+
+                var link = form.Name == "Browser" ? Controls(form).OfType<Button>().FirstOrDefault(button => button.Text == "Aquaflow ball valve DN 20") : null;
+                link?.PerformClick();
+                return link != null;
+            });
+
+            Assert.Null(outcome.Exception);
+            Assert.Equal(Result.Succeeded, outcome.Result);
+            Assert.Contains(proposal, text => text.Contains("(Valve modelling standard.rfa)"));
+            Assert.Contains("Aquaflow-AF-BV-20", proposal);
+            var symbol = new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Single(candidate => candidate.Name == "Aquaflow-AF-BV-20");
+            Assert.Equal("Valve modelling standard", symbol.FamilyName);
         }
 
 
@@ -269,6 +342,9 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
                 return user?.GetValue(name) as string;
             }
         }
+
+        private static IEnumerable<Control> Controls(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
 
         private static string Text(string name) => Properties.Resources.ResourceManager.GetString(name);
 
