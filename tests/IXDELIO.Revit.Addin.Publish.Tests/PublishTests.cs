@@ -53,8 +53,8 @@ namespace IXDELIO.Revit.Addin.Publish.Tests
             var second = host.Run(PublishCommand, Answer);
 
             Assert.Null(first.Exception);
-            Assert.Equal(Result.Succeeded, second.Result);
             Assert.Equal(new[] { host.Text("Publish_Succeeded") }, host.Messages);
+            Assert.Equal(Result.Succeeded, second.Result);
             Assert.Equal("\"de.8.8.2023.0.1\"", firstStamp);
             Assert.Equal("\"de.8.8.2023.0.2\"", PublishedVersion(document));
             Assert.False(document.IsModified);
@@ -160,10 +160,30 @@ namespace IXDELIO.Revit.Addin.Publish.Tests
 
         /// <summary>
         /// Clicks the buttons in turn once the answer has returned, so that the dialogs they open
-        /// are answered by the host's timer.
+        /// are answered by the host's timer. Each is clicked where a user sees it: the control found
+        /// at its centre, from the form's client area down, must be the button itself; where it is
+        /// not, that is noted and the form is closed.
         /// </summary>
-        private static void Click(Form form, params string[] buttons) =>
-            form.BeginInvoke(new Action(() => Array.ForEach(buttons, button => ((Button)(Find(form, button) ?? Controls(form).First(control => control.Text == button))).PerformClick())));
+        private void Click(Form form, params string[] buttons) =>
+            form.BeginInvoke(new Action(() => Array.ForEach(buttons, name =>
+            {
+                var button = (Button)(Find(form, name) ?? Controls(form).First(control => control.Text == name));
+                var centre = button.PointToScreen(new System.Drawing.Point(button.Width / 2, button.Height / 2));
+                Control hit = null;
+                for (Control level = form; level != null && level.ClientRectangle.Contains(level.PointToClient(centre)); level = level.GetChildAtPoint(level.PointToClient(centre)))
+                {
+                    hit = level;
+                }
+
+                if (hit != button)
+                {
+                    host.Messages.Add(name + " is not where a user can click it");
+                    form.Close();
+                    return;
+                }
+
+                button.PerformClick();
+            })));
 
         private static Control Find(Form form, string name) => form.Controls.Find(name, true).FirstOrDefault();
 

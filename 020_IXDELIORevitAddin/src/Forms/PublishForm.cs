@@ -221,6 +221,7 @@ namespace IXDELIO.Revit.Addin.Forms
 
             panelMiddle.BackColor = Color.White;
             panelMiddle.Dock = DockStyle.Fill;
+            panelMiddle.Size = new Size(962, 544);
             panelMiddle.AutoScroll = true;
             panelMiddle.Name = "panelMiddle";
 
@@ -287,7 +288,7 @@ namespace IXDELIO.Revit.Addin.Forms
 
             panelBottom.BackColor = Color.FromArgb(218, 218, 218);
             panelBottom.Dock = DockStyle.Bottom;
-            panelBottom.Height = 60;
+            panelBottom.Size = new Size(962, 60);
             panelBottom.Name = "panelBottom";
             panelBottom.Controls.Add(buttonOK);
             panelBottom.Controls.Add(buttonCancel);
