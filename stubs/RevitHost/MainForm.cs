@@ -1,6 +1,6 @@
 // Stand-in host (stubs/RevitHost): the main window. Its Add-Ins menu offers the commands of the loaded add-ins
 // (the manifest's Command entries under External Tools, and each ribbon tab's push buttons under the tab and
-// panel), the window title names the active document, and a log shows what the host did. A failed command's
+// panel), File > Save saves the active document, the window title names the active document, and a log shows what the host did. A failed command's
 // message is shown in a message box, as the host tells the user of a command that did not succeed.
 using System;
 using System.Collections.Generic;
@@ -27,6 +27,7 @@ namespace RevitHost
             log = new TextBox { Name = "log", Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, BackColor = SystemColors.Window };
             var menu = new MenuStrip { Name = "menu" };
             var fileMenu = new ToolStripMenuItem("&File");
+            fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, (sender, e) => SaveActiveDocument()) { Name = "save", ShortcutKeys = Keys.Control | Keys.S });
             fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (sender, e) => Close()));
             addInsMenu = new ToolStripMenuItem("&Add-Ins") { Name = "addIns" };
             menu.Items.Add(fileMenu);
@@ -52,6 +53,21 @@ namespace RevitHost
             var document = uiDocument.Document;
             Text = $"{document.Title} - Revit host (stand-in) {Host.Application.VersionNumber}";
             Log($"Document: {document.Title} ({(document.IsFamilyDocument ? "family" : "project")}) {document.PathName}");
+        }
+
+        /// <summary>File > Save: saves the active document to its file; a document that has no file yet is not saved.</summary>
+        public void SaveActiveDocument()
+        {
+            var document = Host.UIApplication.ActiveUIDocument.Document;
+            try
+            {
+                document.Save();
+                Log($"Saved: {document.Title} {document.PathName}");
+            }
+            catch (Exception exception)
+            {
+                Log($"Not saved: {document.Title}: {exception.Message}");
+            }
         }
 
         /// <summary>One menu item per command, below a submenu per place (External Tools, tab/panel/pulldown).</summary>
