@@ -1,7 +1,8 @@
 // Stand-in host (stubs/RevitHost): the main window. Its Add-Ins menu offers the commands of the loaded add-ins
 // (the manifest's Command entries under External Tools, and each ribbon tab's push buttons under the tab and
-// panel), File > Save saves the active document, the window title names the active document, and a log shows what the host did. A failed command's
-// message is shown in a message box, as the host tells the user of a command that did not succeed.
+// panel), File > Save saves the active document, the window title names the active document, and a log shows
+// what the host did. A failed command's message is shown in a message box, as the host tells the user of a
+// command that did not succeed.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
