@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 
@@ -24,7 +25,7 @@ namespace Galritra.ClientTools
 
             using (StreamReader sr = new StreamReader(filePath))
             {
-                string[] headers = sr.ReadLine().Split(delimiter);
+                string[] headers = JoinQuoted(sr.ReadLine().Split(delimiter), delimiter);
                 foreach (string header in headers)
                 {
                     dt.Columns.Add(header);
@@ -60,6 +61,25 @@ namespace Galritra.ClientTools
                 }
             }
             return dt;
+        }
+
+        private static string[] JoinQuoted(string[] parts, char delimiter)
+        {
+            List<string> joined = new List<string>();
+            for (int p = 0; p < parts.Length; p++)
+            {
+                string cell = parts[p];
+                if (cell.StartsWith("\"") && !cell.EndsWith("\""))
+                {
+                    while (!cell.EndsWith("\"") && p < parts.Length - 1)
+                    {
+                        p++;
+                        cell = string.Format("{0}{1}{2}", cell, delimiter, parts[p]);
+                    }
+                }
+                joined.Add(cell);
+            }
+            return joined.ToArray();
         }
     }
 }

@@ -69,11 +69,11 @@ namespace Galritra.Core.Tests
         public void CsvIsReadIntoADataTableKeepingQuotedDelimiters()
         {
             string file = Path.Combine(folder, "sizes.csv");
-            File.WriteAllText(file, "Name;Width;Remark\nA;10;\"x; y\"\nB;20\n");
+            File.WriteAllText(file, "Name;\"Width; mm\";Remark\nA;10;\"x; y\"\nB;20\n");
 
             var table = context.GetService<ICSVManager>().ReadCsv(file, ';');
 
-            Assert.Equal(new[] { "Name", "Width", "Remark" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { "Name", "\"Width; mm\"", "Remark" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
             Assert.Equal("\"x; y\"", table.Rows[0]["Remark"]);
             Assert.Equal(string.Empty, table.Rows[1]["Remark"]);
         }
