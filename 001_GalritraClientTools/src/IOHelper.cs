@@ -399,14 +399,17 @@ namespace Galritra.ClientTools
 
                     if (File.Exists(imageName))
                     {
-                        stream = new FileStream(imageName, FileMode.Open);
+                        stream = new FileStream(imageName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     }
                 }
                 if (stream != null)
                 {
-                    returnValue = Image.FromStream(stream, true);
-                    // The stream is closed right after loading even though Image.FromStream
-                    // expects the stream to stay open for the image's lifetime.
+                    using (Image loaded = Image.FromStream(stream, true))
+                    {
+                        returnValue = new Bitmap(loaded);
+                    }
+                    // The image is copied into a new bitmap, so the stream can be closed right
+                    // after loading.
                     stream.Close();
                     stream.Dispose();
                 }
@@ -444,10 +447,9 @@ namespace Galritra.ClientTools
                 do
                 {
                     clr2 = sourceBitmap.GetPixel(i, k);
-                    // A pixel counts as content only when all three channels differ from the
-                    // background, so a pixel sharing any one channel value is treated as
+                    // A pixel counts as content when any one channel differs from the
                     // background.
-                    if (((clr2.R != clr1.R) && (clr2.G != clr1.G)) && (clr2.B != clr1.B))
+                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
                     {
                         if (left > i)
                         {
@@ -482,7 +484,7 @@ namespace Galritra.ClientTools
                 do
                 {
                     clr2 = sourceBitmap.GetPixel(i, k);
-                    if (((clr2.R != clr1.R) && (clr2.G != clr1.G)) && (clr2.B != clr1.B))
+                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
                     {
                         if (left > i)
                         {
@@ -512,7 +514,7 @@ namespace Galritra.ClientTools
                 do
                 {
                     clr2 = sourceBitmap.GetPixel(i, k);
-                    if (((clr2.R != clr1.R) && (clr2.G != clr1.G)) && (clr2.B != clr1.B))
+                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
                     {
                         if (left > i)
                         {
@@ -537,13 +539,16 @@ namespace Galritra.ClientTools
             while (k < bottom);
             // Pads the box by 4 pixels, clamped to the image; e.g. content at 10..50 in a 100 wide
             // image gives a crop of 6..54, width 48.
+            if (right < 0)
+            {
+                return sourceBitmap.Clone(new Rectangle(0, 0, width, height), sourceBitmap.PixelFormat);
+            }
             int margin = 4;
             left = System.Math.Max(0, left - margin);
             right = System.Math.Min(width, right + margin);
             top = System.Math.Max(0, top - margin);
             bottom = System.Math.Min(height, bottom + margin);
-            // If no content pixel was found, left stays at width and right at -1, giving a
-            // negative width and Clone throws.
+            // A content pixel was found, so the padded box has a positive width and height.
             Rectangle rectangle = new Rectangle(left, top, right - left, bottom - top);
             return sourceBitmap.Clone(rectangle, sourceBitmap.PixelFormat);
         }
@@ -917,13 +922,14 @@ namespace Galritra.ClientTools
                             }
                         }
                     }
-                    // Any failure, including the path check above, is swallowed, so the caller
-                    // gets no signal and the zip is kept.
+                    // Any failure, including the path check above, reaches the caller and the zip
+                    // is kept.
                     File.Delete(zipFile);
                 }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -1001,6 +1007,7 @@ namespace Galritra.ClientTools
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
