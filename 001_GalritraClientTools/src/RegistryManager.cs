@@ -355,9 +355,9 @@ namespace Galritra.ClientTools
 
             foreach (string name in regkey.GetSubKeyNames())
             {
-              // The recursive call does not pass useMachine, so subkeys are always read from HKCU
-              // even when the machine hive was listed.
-              registryItems.AddRange(this.GetItems(name));
+              // The recursive call passes useMachine, so subkeys are read from the same hive that
+              // was listed.
+              registryItems.AddRange(this.GetItems(name, useMachine));
             }
           }
           else
@@ -370,9 +370,9 @@ namespace Galritra.ClientTools
 
             foreach (string valueName in regkey.GetValueNames())
             {
-              // Each value is read through GetItem, which uses HKCU regardless of useMachine and
-              // returns null on error, so the list can contain nulls.
-              registryItems.Add(this.GetItem(key, valueName));
+              // Each value is read through GetItem from the same hive, which returns null on
+              // error, so the list can contain nulls.
+              registryItems.Add(this.GetItem(key, valueName, useMachine));
             }
           }
         }
