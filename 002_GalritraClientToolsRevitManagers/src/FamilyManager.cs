@@ -166,14 +166,14 @@ namespace Galritra.ClientTools.Revit.Managers
                     {
                         Document document = family.Document;
 
-                        // If no name matches, the last symbol visited is returned rather than
-                        // null.
+                        // If no name matches, null is returned.
                         foreach (var ID in family.GetFamilySymbolIds())
                         {
-                            familySymbol = document.GetElement(ID) as FamilySymbol;
+                            var candidate = document.GetElement(ID) as FamilySymbol;
 
-                            if (familySymbol != null && familySymbol.Name.Equals(symbolName, StringComparison.InvariantCultureIgnoreCase))
+                            if (candidate != null && candidate.Name.Equals(symbolName, StringComparison.InvariantCultureIgnoreCase))
                             {
+                                familySymbol = candidate;
                                 break;
                             }
                         }
