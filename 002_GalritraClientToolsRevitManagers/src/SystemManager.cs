@@ -364,9 +364,9 @@ internal class SystemManager : ISystemManager
 
                             pipeSegment = this.GetElementTypeByName<PipeSegment>(pipeSegmentName) as PipeSegment;
                             // A segment is created only when it is missing and mepSizes has items.
-                            // Otherwise pipeSegment stays null and the rule that follows can fail,
-                            // because it reads pipeSegment.Id. GetMinimumSize and GetMaximumSize
-                            // also throw on an empty list.
+                            // Otherwise pipeSegment stays null and no straight segment rule is
+                            // added below. GetMinimumSize and GetMaximumSize also throw on an
+                            // empty list.
                             if (pipeSegment == null && mepSizes != null)
                             {
                                 if (mepSizes.Count > 0)
@@ -391,7 +391,11 @@ internal class SystemManager : ISystemManager
                             // The straight segment rule spans the smallest to the largest nominal
                             // diameter in mepSizes. For example, sizes of 15, 20 and 50 give a
                             // rule covering 15 to 50.
-                            this.CreateAndAddRoutingPreferenceRule(routingPreferenceManager, PartCategory.STRAIGHT, pipeSegment.Id, this.GetMinimumSize(mepSizes), this.GetMaximumSize(mepSizes));
+                            if (pipeSegment != null)
+                            {
+                                bool hasSizes = mepSizes != null && mepSizes.Count > 0;
+                                this.CreateAndAddRoutingPreferenceRule(routingPreferenceManager, PartCategory.STRAIGHT, pipeSegment.Id, hasSizes ? this.GetMinimumSize(mepSizes) : 0, hasSizes ? this.GetMaximumSize(mepSizes) : 0);
+                            }
 
                             foreach (RoutingRuleItem routingRuleItem in routingRuleItems)
                             {
@@ -842,7 +846,9 @@ internal class SystemManager : ISystemManager
         {
             ductTypes = collector
            .Cast<DuctType>()
-           .Where(ductType => this.GetProfileTypeForMepCurveType(ductType) == connectorProfileType);
+           .ToList()
+           .Where(ductType => this.GetProfileTypeForMepCurveType(ductType) == connectorProfileType)
+           .ToList();
         }
 
         if (!string.IsNullOrEmpty(name))
