@@ -146,7 +146,7 @@ namespace Galritra.ClientTools.Revit.UI.Managers
                     var viewElement = uiDocument.Document.GetElement(viewId) as View;
                     // The filter is applied to the collector before enumeration. A null view, when
                     // the id is not a view, is passed through as is.
-                    SetViewCropBoxFilter(viewElement, filter);
+                    if (useCropboxFilter) SetViewCropBoxFilter(viewElement, filter);
 
                     foreach (var element in filter.ToElements()) {                        
                         if (element is FamilyInstance) {
@@ -428,10 +428,10 @@ namespace Galritra.ClientTools.Revit.UI.Managers
                     foreach (var r in reference) {
                         var element = uiDocument.Document.GetElement(r.ElementId);
                         if (element != null) {
-                            // Convert.ChangeType needs an IConvertible target unless the element
-                            // already is a T. Only elements passing TypeSelectionFilter for T get
+                            // The element is cast directly to T. Only elements passing
+                            // TypeSelectionFilter for T get
                             // here. Other exceptions are not caught or logged here.
-                            elementCollection.Add((T)Convert.ChangeType(element, typeof(T)));
+                            elementCollection.Add((T)(object)element);
                         }
                     }
                 } catch (Autodesk.Revit.Exceptions.OperationCanceledException) {
