@@ -87,9 +87,10 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                         return collector;
                     }
 
-                    // Only the element's Name is used below, to look the parameter up by name on
-                    // each instance.
+                    // Only the name is used below (the element's Name, or the built-in parameter's
+                    // label when there is no element), to look the parameter up on each instance.
                     var parameterElt = uiDocument.Document.GetElement(new ElementId(parameterId));
+                    var parameterName = parameterElt?.Name ?? LabelUtils.GetLabelFor((BuiltInParameter)parameterId);
 
                     var parameterRule = invert
                         ? ParameterFilterRuleFactory.CreateHasNoValueParameterRule(new ElementId(parameterId))
@@ -104,17 +105,17 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                     {
                         // A lookup by name yields null when the element has no parameter of that
                         // name, and such elements are skipped.
-                        var elementParameter = element.LookupParameter(parameterElt.Name);
+                        var elementParameter = element.LookupParameter(parameterName);
                         if (elementParameter is null)
                         {
                             continue;
                         }
 
-                        // String parameters count only when non-empty; any other storage type
-                        // counts whatever its value.
+                        // String parameters count only when non-empty, or only when empty with invert
+                        // set; any other storage type counts whatever its value.
                         if (elementParameter.StorageType != StorageType.String || (
                                 elementParameter.StorageType == StorageType.String &&
-                                !string.IsNullOrEmpty(elementParameter.AsString())))
+                                string.IsNullOrEmpty(elementParameter.AsString()) == invert))
                         {
                             collector.Add(element);
                         }
@@ -143,7 +144,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
 
                         foreach (var instance in instances)
                         {
-                            var elementParameter = instance.LookupParameter(parameterElt.Name);
+                            var elementParameter = instance.LookupParameter(parameterName);
                             if (elementParameter is null)
                             {
                                 continue;
@@ -151,7 +152,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
 
                             if (elementParameter.StorageType != StorageType.String || (
                                     elementParameter.StorageType == StorageType.String &&
-                                    !string.IsNullOrEmpty(elementParameter.AsString())))
+                                    string.IsNullOrEmpty(elementParameter.AsString()) == invert))
                             {
                                 // Adds the type, not the instance, once for each qualifying
                                 // instance, so a type can appear several times.

@@ -93,5 +93,18 @@ namespace Galritra.Revit.UI.Tests
             criterium.Operator = FilterOperator.HasNoValue;
             Assert.Equal(new[] { plain.Id }, selectionManager.GetElementsByQuery(uiDocument, criterium).Select(e => e.Id));
         }
+
+        [Fact]
+        public void QueryByHasValueIncludingTypeParametersTakesABuiltInParameter()
+        {
+            var selectionManager = SelectionManager("2021");
+            var criterium = new FilterCriterium { ParameterId = (int)BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, AllowTypeParameters = true };
+
+            criterium.Operator = FilterOperator.HasValue;
+            Assert.Equal(new[] { commented.Id }, selectionManager.GetElementsByQuery(uiDocument, criterium).Select(e => e.Id));
+
+            criterium.Operator = FilterOperator.HasNoValue;
+            Assert.Equal(new[] { plain.Id }, selectionManager.GetElementsByQuery(uiDocument, criterium).Select(e => e.Id));
+        }
     }
 }

@@ -144,8 +144,11 @@ namespace Autodesk.Revit.DB
             return parameter;
         }
 
-        internal Parameter AddBuiltInParameter(BuiltInParameter bip, string label, ForgeTypeId spec, object value, bool readOnly = false) =>
-            AddParameter(new InternalDefinition(label, spec, new ForgeTypeId(), bip), value, readOnly);
+        internal Parameter AddBuiltInParameter(BuiltInParameter bip, string label, ForgeTypeId spec, object value, bool readOnly = false)
+        {
+            LabelUtils.BuiltInParameterLabels[bip] = label;
+            return AddParameter(new InternalDefinition(label, spec, new ForgeTypeId(), bip), value, readOnly);
+        }
 
         internal void RemoveParameter(Parameter parameter) => parameters.Remove(parameter);
     }

@@ -73,7 +73,10 @@ namespace Autodesk.Revit.DB
 
     public static partial class LabelUtils
     {
-        public static string GetLabelFor(BuiltInParameter parameter) => Words(parameter.ToString());
+        // A built-in parameter's label is the name its elements give it, as in Revit.
+        internal static readonly System.Collections.Concurrent.ConcurrentDictionary<BuiltInParameter, string> BuiltInParameterLabels = new System.Collections.Concurrent.ConcurrentDictionary<BuiltInParameter, string>();
+
+        public static string GetLabelFor(BuiltInParameter parameter) => BuiltInParameterLabels.TryGetValue(parameter, out string label) ? label : Words(parameter.ToString());
         public static string GetLabelFor(BuiltInParameterGroup group) => Words(group.ToString().Replace("PG_", ""));
         public static string GetLabelFor(BuiltInCategory category) => Category.NameOf(category);
         public static string GetLabelFor(DisplayUnitType displayUnitType) => Words(displayUnitType.ToString().Replace("DUT_", ""));
