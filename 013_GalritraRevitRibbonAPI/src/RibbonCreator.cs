@@ -557,6 +557,7 @@ namespace Galritra.Revit.Ribbon.API {
 
                     var ribbonItemData = new List<RibbonItemData>();
                     var ribbonItemDataProperties = new List<Dictionary<string, string>>();
+                    var ribbonItemChilds = new List<Button>();
                     foreach (var child in childs)
                     {
                         if (IsHidden(child.Hide))
@@ -569,6 +570,7 @@ namespace Galritra.Revit.Ribbon.API {
                         {
                             ribbonItemData.Add(itemData);
                             ribbonItemDataProperties.Add(itemData.GetProperties());
+                            ribbonItemChilds.Add(child);
                         }
                     }
 
@@ -611,7 +613,7 @@ namespace Galritra.Revit.Ribbon.API {
                                     FavoriteItem = items[i];
                                 }
 
-                                Button child = childs[i];
+                                Button child = ribbonItemChilds[i];
                                 if (child != null)
                                 {
                                     AppendPulldownItems(pulldownButton, child);
