@@ -40,9 +40,9 @@ namespace Galritra.Core
 
         public Guard<T> IsOfType(Type type)
         {
-            // This tests whether the given type can be assigned to T, not the runtime type of
-            // Value, so a null Value never fails here.
-            if (!typeof(T).IsAssignableFrom(type))
+            // This tests the runtime type of Value against the given type; a null Value has no
+            // runtime type, so it never fails here.
+            if (Value != null && !type.IsInstanceOfType(Value))
             {
                 return ThrowGuardException(string.Format("'{0}' should be of type '{1}'.", ArgumentName, type), GuardArgumentExceptionType.ArgumentException);
             }
