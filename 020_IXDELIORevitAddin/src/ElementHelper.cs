@@ -101,8 +101,9 @@ namespace IXDELIO.Revit.Addin
 			    && !(string.IsNullOrEmpty(modelClassCode) || (modelClassCode.Length <= 4)))
 			{
 				// The async client call is run through the UI-thread helper and then blocked on
-				// with .Result, so this method stays synchronous for the Revit API thread.
-				var cadProduct = IXDELIOAddInUtilities.UIThreadSafeAsync(() => this.ixdelioClient.GetEtimStructureAsync(etimClassCode, modelClassCode, "en")).Result;
+				// with GetResult, so this method stays synchronous for the Revit API thread and a
+				// client exception reaches the caller unwrapped.
+				var cadProduct = IXDELIOAddInUtilities.UIThreadSafeAsync(() => this.ixdelioClient.GetEtimStructureAsync(etimClassCode, modelClassCode, "en")).GetAwaiter().GetResult();
 
 				if (cadProduct == null)
 				{

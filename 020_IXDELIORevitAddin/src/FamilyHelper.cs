@@ -447,7 +447,7 @@ namespace IXDELIO.Revit.Addin
                     IUOLClient ixdelioClient = ApplicationContext.GetService<IUOLClient>();
                     ixdelioClient.Initialize();
                     return ixdelioClient.PublishContentAsync(stream, metadata);
-                }).Result.ToString();
+                }).GetAwaiter().GetResult().ToString();
             }
             tempFileStream.Close();
             tempFileStream.Dispose();
@@ -475,7 +475,7 @@ namespace IXDELIO.Revit.Addin
                 IXDELIOAddInUtilities.UIThreadSafeAsync(() =>
                 {
                     return ixdelioClient.PublishContentAsync(stream, metadata);
-                }).Result.ToString();
+                }).GetAwaiter().GetResult().ToString();
             }
         }
 
@@ -505,7 +505,7 @@ namespace IXDELIO.Revit.Addin
                     IUOLClient ixdelioClient = ApplicationGlobals.ApplicationContext.GetService<IUOLClient>();
                     ixdelioClient.Initialize();
                     return ixdelioClient.GetCadContentVersionsAsync(application, etim, @"Template" + typeSuffix, familyInfo.LanguageData?.FirstOrDefault()?.LanguageCode);
-                }).Result;
+                }).GetAwaiter().GetResult();
 
                 if (publishedVersion != null)
                 {

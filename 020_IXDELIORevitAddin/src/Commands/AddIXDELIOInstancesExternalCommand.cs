@@ -107,7 +107,7 @@ namespace IXDELIO.Revit.Addin.Commands
 						dataToProcessCollection.AddCADProducts(etimPickerDialogResult.CADFilterResult.CADProducts);
 
 						//Perform lookup to get latest metadata for CADContent
-						var cadMetadataItems = IXDELIOAddInUtilities.UIThreadSafeAsync(() => ApplicationGlobals.ApplicationContext.GetService<IUOLClient>().GetMetadataCurrentAsync(dataToProcessCollection.GetCADMetadataCriteriaList())).Result;
+						var cadMetadataItems = IXDELIOAddInUtilities.UIThreadSafeAsync(() => ApplicationGlobals.ApplicationContext.GetService<IUOLClient>().GetMetadataCurrentAsync(dataToProcessCollection.GetCADMetadataCriteriaList())).GetAwaiter().GetResult();
 						cadMetadataItems = IXDELIOAddInUtilities.GetCADMetaDataListLatestVersion(cadMetadataItems);
 
 						dataToProcessCollection.AddCADMetadataToDataToProcess(cadMetadataItems);
@@ -194,7 +194,7 @@ namespace IXDELIO.Revit.Addin.Commands
 												dataToProcess.CadMetadata?.LanguageCode,
 												-1,
 												new RegistryHelper().UseMinor() ? -1 : 0))
-									.Result;
+									.GetAwaiter().GetResult();
 
 								// save the family to disk using utility to ensure the same rfa file is only loaded once for the same typename
 								if (cadContent.Exists)
@@ -474,7 +474,7 @@ namespace IXDELIO.Revit.Addin.Commands
 											dataToProcess.CadMetadata?.LanguageCode,
 											-1,
 											new RegistryHelper().UseMinor() ? -1 : 0))
-									.Result;
+									.GetAwaiter().GetResult();
 
 							if (cadContent.Exists)
 							{
