@@ -29,7 +29,7 @@ namespace IXDELIO.Revit.Addin
             // Each element advances the bar by an equal share of 100; with 4 elements the share is
             // 25, so values run 25, 50, 75, 100. The bar starts at one share, not zero, and the
             // final round reaches exactly 100.
-            double widthOfSegment = 100.0 / elements.Count();
+            double widthOfSegment = 100.0 / Math.Max(1, elements.Count());
             progressBar.Value = (int)Math.Round(count * widthOfSegment);
             foreach (Element element in elements)
             {
