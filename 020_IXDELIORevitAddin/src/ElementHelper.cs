@@ -723,7 +723,7 @@ namespace IXDELIO.Revit.Addin
 								? parameterName + "##" + typeCatalogString + "##"
 								: parameterName + "##" + typeCatalogString + "##" + parameterUnitTypeString);
 
-						var typeValue = this.GetFamilyParameterValue(document.FamilyManager.CurrentType, revitFamilyParameter);
+						var typeValue = this.GetFamilyParameterValue(document.FamilyManager.CurrentType, revitFamilyParameter) ?? string.Empty;
 
 						// Every row gets the current type's value, so the new column is constant
 						// across all sizes; doubles use '.' because the CSV is read with a decimal
