@@ -68,6 +68,7 @@ namespace IXDELIO.Revit.Addin
                 if (lookup == null || lookup.Columns.Count == 0)
                 {
                     fInfo.LookupTable = string.Empty;
+                    lookup = new DataTable();
                 }
             }
 
@@ -176,7 +177,7 @@ namespace IXDELIO.Revit.Addin
                 string tempFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"temp");
                 if (!Directory.Exists(tempFolder)) Directory.CreateDirectory(tempFolder);
                 string path = Path.Combine(tempFolder, fInfo.LookupTable + ".csv");
-                lookup = lookupTableManager.GetLookupTable(fInfo.LookupTable, path, false);
+                lookup = lookupTableManager.GetLookupTable(fInfo.LookupTable, path, false) ?? new DataTable();
             }
 
             // The category is set only when the family carries a part type.
@@ -273,7 +274,7 @@ namespace IXDELIO.Revit.Addin
             DataTable lookup = lookupTableManager.GetLookupTable(lookupTableName, path, false);
             // End unload
 
-            if (lookup.Rows.Count > 0)
+            if (lookup != null && lookup.Rows.Count > 0)
             {
                 foreach (DataRow row in lookup.Rows)
                 {
@@ -331,7 +332,7 @@ namespace IXDELIO.Revit.Addin
             DataTable lookup = lookupTableManager.GetLookupTable(lookupTableName, path, false);
             // End unload
 
-            if (lookup.Rows.Count > 0)
+            if (lookup != null && lookup.Rows.Count > 0)
             {
                 int counter = 1;
                 foreach (DataRow row in lookup.Rows)
