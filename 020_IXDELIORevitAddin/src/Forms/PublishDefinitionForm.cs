@@ -276,9 +276,9 @@ namespace IXDELIO.Revit.Addin.Forms
         private string ExportData()
         {
             // The XML is written beside the family file, e.g. "C:\Lib\Chair.rfa" becomes
-            // "C:\Lib\Chair.xml". Replace is ordinal and case-sensitive and swaps every
-            // occurrence. XmlWriter.Create overwrites an existing file at that path.
-            string xmlFullPath = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.PathName.Replace(".rfa", ".xml");
+            // "C:\Lib\Chair.xml". Only the file's own extension is changed, in any case.
+            // XmlWriter.Create overwrites an existing file at that path.
+            string xmlFullPath = Path.ChangeExtension(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.PathName, ".xml");
 
             // One ProductLine is written per family type, in the order returned, numbered from 1.
             var familyTypeInfos = familyHelper.AnalyzeFamilyTypes(true);
