@@ -35,11 +35,13 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
             answer = answerStart;
             var thread = new Thread(() =>
             {
+                WindowsFormsSynchronizationContext.AutoInstall = false;
                 window = new Form { Text = "Host", ShowInTaskbar = false };
                 var timer = new Timer { Interval = 100 };
                 timer.Tick += Answer;
                 timer.Start();
                 Host = new AddInHost("2023", window.Handle);
+                SynchronizationContext.SetSynchronizationContext(new WindowSynchronizationContext(window));
                 Host.LoadManifest(manifest);
                 answer = null;
                 ready.Set();
@@ -102,6 +104,21 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
         public static IEnumerable<string> Texts(Control control) =>
             control.Controls.Cast<Control>().SelectMany(child =>
                 (child is Label || child is TextBoxBase) && !string.IsNullOrEmpty(child.Text) ? new[] { child.Text }.Concat(Texts(child)) : Texts(child));
+
+        /// <summary>
+        /// Mono sends every WinForms continuation to the thread of the first control made in the process, so
+        /// the awaits of a later host's forms are sent to that host's window instead.
+        /// </summary>
+        private sealed class WindowSynchronizationContext : SynchronizationContext
+        {
+            private readonly Control control;
+
+            public WindowSynchronizationContext(Control control) => this.control = control;
+
+            public override void Post(SendOrPostCallback callback, object state) => control.BeginInvoke(callback, state);
+
+            public override void Send(SendOrPostCallback callback, object state) => control.Invoke(callback, state);
+        }
 
         private void Answer(object sender, EventArgs e)
         {

@@ -81,7 +81,7 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
 
             Assert.Empty(run.Host.Errors);
             Assert.Equal(new[] { "WelcomeForm", "RegistrationForm" }, shown);
-            // The form closes on OK before the call returns; the rest runs in the host's message loop.
+            // The form closes once the service has taken the registration.
             Assert.True(SpinWait(() => UserValue("RegisteredEmail") == email), "not registered");
             Assert.Equal(new[] { "1", "Installers Ltd", "Jan Jansen" }, new[] { "Registered", "RegisteredCompany", "RegisteredName" }.Select(UserValue));
             var kept = File.ReadAllText(Path.Combine(server.DataFolder, "registrations.json"));
@@ -93,6 +93,49 @@ namespace IXDELIO.Revit.Addin.Settings.Tests
             shown.Clear();
             run = new HostRun(form => { shown.Add(form.Name); form.Close(); return true; });
             Assert.Empty(shown);
+        }
+
+        [Fact]
+        public void RegistrationThatTheServiceRefusesIsShownAndTheFormStays()
+        {
+            using (var customer = Registry.CurrentUser.CreateSubKey(ApplicationKey + "Customer"))
+            {
+                customer.SetValue("RegistrationUrl", server.BaseUrl + "/registration/closed");
+            }
+
+            DateTime? clicked = null;
+            var stayed = false;
+            run = new HostRun(form =>
+            {
+                if (form.Name != "RegistrationForm")
+                {
+                    form.Close();
+                    return true;
+                }
+
+                if (clicked == null)
+                {
+                    HostRun.Find<TextBox>(form, "textBoxName").Text = "Jan Jansen";
+                    HostRun.Find<TextBox>(form, "textBoxEmail").Text = "jan@example.com";
+                    HostRun.Find<Button>(form, "buttonOK").PerformClick();
+                    clicked = DateTime.UtcNow;
+                    return false;
+                }
+
+                // The refusal has come back by now; the user may correct the input or cancel.
+                if (DateTime.UtcNow - clicked < TimeSpan.FromSeconds(2))
+                {
+                    return false;
+                }
+
+                stayed = true;
+                HostRun.Find<Button>(form, "buttonCancel").PerformClick();
+                return true;
+            });
+
+            Assert.True(stayed);
+            Assert.Contains(run.Messages, message => message.Contains("The registration was refused (404"));
+            Assert.Null(UserValue("Registered"));
         }
 
         [Fact]

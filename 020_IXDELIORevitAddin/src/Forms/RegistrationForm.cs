@@ -75,7 +75,15 @@ namespace IXDELIO.Revit.Addin.Forms
 			if(!string.IsNullOrEmpty(textBoxName.Text) && !string.IsNullOrEmpty(textBoxEmail.Text))
 			{
 				// Create a task to register
-				await registrationClient.SetUserDataAsync(textBoxCompany.Text, textBoxEmail.Text, textBoxName.Text);
+				try
+				{
+					await registrationClient.SetUserDataAsync(textBoxCompany.Text, textBoxEmail.Text, textBoxName.Text);
+				}
+				catch(Exception ex)
+				{
+					MessageBox.Show(ex.Message, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 				// Create a list of registry items to store
 				var registryItems = new List<RegistryItem>
 				{
@@ -239,7 +247,7 @@ namespace IXDELIO.Revit.Addin.Forms
 			this.buttonOK.AutoSize = true;
 			this.buttonOK.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			this.buttonOK.BackColor = Color.FromArgb(255, 96, 0);
-			this.buttonOK.DialogResult = DialogResult.OK;
+			this.buttonOK.DialogResult = DialogResult.None;
 			this.buttonOK.Enabled = false;
 			this.buttonOK.FlatAppearance.BorderSize = 0;
 			this.buttonOK.FlatStyle = FlatStyle.Flat;
