@@ -226,7 +226,7 @@ namespace IXDELIO.Revit.Addin.Models
                                 // Only parameters with a FilterValue act as filters. A template
                                 // with none accepts every product, so a product can land in it as
                                 // well as in other templates.
-                                var cadObjectParameters = JsonConvert.DeserializeObject<List<CADObjectParameter>>(kv.Value.CadMetadata.ParameterInfo).Where(cadObjectParameter => !string.IsNullOrWhiteSpace(cadObjectParameter.FilterValue)).Select(cadObjectParameter => new { ParameterName = cadObjectParameter.Name, ParameterValue = cadObjectParameter.FilterValue });
+                                var cadObjectParameters = string.IsNullOrWhiteSpace(kv.Value.CadMetadata.ParameterInfo) ? null : JsonConvert.DeserializeObject<List<CADObjectParameter>>(kv.Value.CadMetadata.ParameterInfo)?.Where(cadObjectParameter => !string.IsNullOrWhiteSpace(cadObjectParameter.FilterValue)).Select(cadObjectParameter => new { ParameterName = cadObjectParameter.Name, ParameterValue = cadObjectParameter.FilterValue });
                                 if (cadObjectParameters == null || cadObjectParameters.Count() == 0)
                                 {
                                     removeFromDictionary = true;
@@ -278,7 +278,7 @@ namespace IXDELIO.Revit.Addin.Models
                                             // ". It fails if no property is found for X.
                                             string filterParameterName = filterParameterValue.ParameterValue.Substring(7, filterParameterValue.ParameterValue.Length - 7).Trim();
                                             var filterProductProperty = productProperties.FirstOrDefault(tmp => filterParameterName.StartsWith(tmp.Key, StringComparison.OrdinalIgnoreCase));
-                                            if (string.IsNullOrEmpty(filterProductProperty.Key) || !filterProductProperty.Value.Value.Equals(args.Value.Value))
+                                            if (string.IsNullOrEmpty(filterProductProperty.Key) || !object.Equals(filterProductProperty.Value?.Value, args.Value.Value))
                                             {
                                                 found = false;
                                             }
