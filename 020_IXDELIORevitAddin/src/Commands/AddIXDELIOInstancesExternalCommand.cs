@@ -81,7 +81,7 @@ namespace IXDELIO.Revit.Addin.Commands
 						{
 							foreach (var cadProduct in etimPickerDialogResult.CADFilterResult.CADProducts)
 							{
-								if (!bimReadyList.Any(b => b.ProductId.Equals(cadProduct.ProductId?.ToString())))
+								if (!bimReadyList.Any(b => b.ProductId != null && b.ProductId.Equals(cadProduct.ProductId?.ToString())))
 								{
 									var prop = cadProduct.Properties.FirstOrDefault(p => p.Code.Equals("uob_prod_ProductCode"));
 
@@ -922,7 +922,7 @@ namespace IXDELIO.Revit.Addin.Commands
 
 					if (placeTestContent)
 					{
-						var bimReadyListItem = bimReadyList.FirstOrDefault(detail => detail.ProductId.Equals(cadProduct.ProductId.ToString()));
+						var bimReadyListItem = bimReadyList.FirstOrDefault(detail => cadProduct.ProductId.ToString().Equals(detail.ProductId));
 						if (bimReadyListItem != null)
 						{
 							// This is more lenient than the size filter: values that are present
@@ -981,7 +981,7 @@ namespace IXDELIO.Revit.Addin.Commands
 				object nominalDiameterValue = GetValueFromCadPropertyMapping(nominalDiameter, cadProduct?.Properties);
 				object bendRadiusValue = GetValueFromCadPropertyMapping(bendRadius, cadProduct?.Properties);
 
-				var bimReadyListItem = bimReadyList.FirstOrDefault(detail => detail.ProductId.Equals(cadProduct.ProductId.ToString()));
+				var bimReadyListItem = bimReadyList.FirstOrDefault(detail => cadProduct.ProductId.ToString().Equals(detail.ProductId));
 				if (bimReadyListItem != null)
 				{
 					// The bend radius is required only when checkBendReadius is true, which means

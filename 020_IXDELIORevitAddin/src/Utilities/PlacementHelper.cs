@@ -157,7 +157,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                         // matching detail gets the remarks.
                         if (productId != null && !productId.ToString().Equals("0"))
                         {
-                            BimReadyDetail detail = bimReadyList.FirstOrDefault(b => b.ProductId.Equals(productId.ToString()));
+                            BimReadyDetail detail = bimReadyList.FirstOrDefault(b => productId.ToString().Equals(b.ProductId));
                             if (detail != null)
                             {
                                 detail.Remarks = string.Join("\n", familySymbols.Value);
@@ -188,7 +188,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                     }
                     else if (productId != null && !productId.ToString().Equals("0"))
                     {
-                        BimReadyDetail detail = bimReadyList.FirstOrDefault(b => b.ProductId.Equals(productId.ToString()));
+                        BimReadyDetail detail = bimReadyList.FirstOrDefault(b => productId.ToString().Equals(b.ProductId));
                         if (detail != null)
                         {
                             if (!detail.BIMReady)
@@ -469,7 +469,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                                 
                         if (productId != null && !productId.ToString().Equals("0"))
                         {
-                            BimReadyDetail detail = this.bimReadyList.FirstOrDefault(b => b.ProductId.Equals(productId.ToString()));
+                            BimReadyDetail detail = this.bimReadyList.FirstOrDefault(b => productId.ToString().Equals(b.ProductId));
                             if (detail != null)
                             {
                                 if (!detail.BIMReady)
@@ -484,7 +484,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                             productId = GetProductIdFromRow(datarow, lookupTable.Columns);
                             if (productId != null && !productId.ToString().Equals("0"))
                             {
-                                BimReadyDetail detail = this.bimReadyList.FirstOrDefault(b => b.ProductId.Equals(productId.ToString()));
+                                BimReadyDetail detail = this.bimReadyList.FirstOrDefault(b => productId.ToString().Equals(b.ProductId));
                                 if (detail != null)
                                 {
                                     if (!detail.BIMReady)
@@ -740,6 +740,7 @@ namespace IXDELIO.Revit.Addin.Utilities
             FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
             failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor);
             transaction.SetFailureHandlingOptions(failureHandlingOptions);
+            string fillError = null;
             try
             {
                 transaction.Start();
@@ -769,12 +770,12 @@ namespace IXDELIO.Revit.Addin.Utilities
                                     if (!string.IsNullOrWhiteSpace(kvp.Key))
                                     {
                                         parameterValue = parameterManager.ConvertToAPI(
-                                        double.Parse(row[column].ToString().Replace(".", ",")), kvp.Value);
+                                        double.Parse(row[column].ToString().Replace(".", ","), new CultureInfo("nl-NL")), kvp.Value);
                                     }
                                     else
                                     {
                                         parameterValue = parameterManager.ConvertToAPI(
-                                            double.Parse(row[column].ToString().Replace(".", ",")), familyParameter);
+                                            double.Parse(row[column].ToString().Replace(".", ","), new CultureInfo("nl-NL")), familyParameter);
                                     }
                                 }
                                 catch
@@ -810,12 +811,17 @@ namespace IXDELIO.Revit.Addin.Utilities
 
                 transaction.Commit();
             }
-            catch
+            catch (Exception ex)
             {
                 transaction.RollBack();
+                fillError = $"Parameters could not be filled: {ex.Message}";
             }
 
             var failures = failuresPreprocessor.GetFailures();
+            if (fillError != null)
+            {
+                failures.Add(fillError);
+            }
 
             if (failures.Count > 0)
             {
@@ -851,6 +857,7 @@ namespace IXDELIO.Revit.Addin.Utilities
             FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
             failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor);
             transaction.SetFailureHandlingOptions(failureHandlingOptions);
+            string fillError = null;
             try
             {
                 var sizeKeys = new Dictionary<string, string>
@@ -905,7 +912,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                             {
                                 // This throws on text that cannot be parsed. The outer catch then
                                 // rolls back the whole fill for the row.
-                                doubleValue = double.Parse(value.Replace(".", ","));
+                                doubleValue = double.Parse(value.Replace(".", ","), new CultureInfo("nl-NL"));
                             }
                             // The first run of digits in the position part is taken, and a missing
                             // or "0" result becomes "1".
@@ -998,11 +1005,16 @@ namespace IXDELIO.Revit.Addin.Utilities
 
                 transaction.Commit();
             }
-            catch
+            catch (Exception ex)
             {
                 transaction.RollBack();
+                fillError = $"Size parameters could not be filled: {ex.Message}";
             }
             var failures = failuresPreprocessor.GetFailures();
+            if (fillError != null)
+            {
+                failures.Add(fillError);
+            }
 
             if (failures.Count > 0)
             {
