@@ -268,7 +268,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                                     // Commas become dots so decimals use the point separator.
                                     var rangeParameters = familyTypeInfo.Parameters.Where(parameterToCheck =>
                                         parameterToCheck.Name.StartsWith(parameterDetails[0] + "_" + parameterDetails[1] + "_" + parameterDetails[2] + "_" + parameterDetails[3]))
-                                    .Select(match => new { Name = match.Name, Value = match.Value.Replace(",", ".") });
+                                    .Select(match => new { Name = match.Name, Value = match.Value?.Replace(",", ".") });
 
                                     //Kan zowel Richting als CharacteristicLowerValue zijn. 
 
