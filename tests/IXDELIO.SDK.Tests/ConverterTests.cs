@@ -49,6 +49,10 @@ namespace IXDELIO.SDK.Tests
             Assert.Equal(",EF000049_0_Length##length##millimeters,EF001234_0_DN##other##,EF002169_0_T_Min,EF000116_0_LV##other##,uob_prod_ProductCode##other##,Remark##other##,Unknown##length##millimeters\r\n" +
                          "Aquaflow ball valve DN 15,62.00,EV000115,-10,1,AF-BV-15,,0\r\n" +
                          "Aquaflow ball valve DN 25 (butterfly handle),84.00,EV000125,-10,0,AF-BV-25B,,0\r\n", csv);
+
+            // By default the headers that no property maps are left out.
+            Assert.Equal(new[] { "Column1", "EF000049_0_Length##length##millimeters", "EF001234_0_DN##other##", "EF002169_0_T_Min", "EF000116_0_LV##other##", "uob_prod_ProductCode##other##" },
+                converter.Create(headers, valves, true).Columns.Cast<System.Data.DataColumn>().Select(column => column.ColumnName));
         }
 
         [Fact]

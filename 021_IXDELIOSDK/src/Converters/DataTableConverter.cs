@@ -219,9 +219,8 @@ namespace IXDELIO.SDK.Converters
 
                 foreach (var columnName in headerMapping)
                 {
-                    // When removeUnknownColumns is true, headers without a mapping get no column.
-                    // Writing those headers later at line 236 then targets a column that does not
-                    // exist.
+                    // When removeUnknownColumns is true, headers without a mapping get no column,
+                    // and no value is written for those headers later.
                     if (removeUnknownColumns == false || (removeUnknownColumns && !string.IsNullOrEmpty(columnName.Value)))
                     {
                         dataTable.Columns.Add(columnName.Key);
@@ -242,7 +241,17 @@ namespace IXDELIO.SDK.Converters
                         {
                             if (headerMapEntry.Value.StartsWith("uob_prod_", System.StringComparison.OrdinalIgnoreCase))
                             {
-                                row[headerMapEntry.Key] = this.GetPropertyValue(headerMapEntry.Value, -1, string.Empty, cadProduct);
+                                var extensionIndex = headerMapEntry.Value.LastIndexOf('_');
+                                var baseCode = headerMapEntry.Value.Substring(0, extensionIndex);
+                                if (cadProduct.Properties.Any(p => p.Code.Equals(baseCode) && (p.Type == "C" || p.Type == "R")))
+                                {
+                                    row[headerMapEntry.Key] = this.GetPropertyValue(baseCode, -1, headerMapEntry.Value.Substring(extensionIndex + 1), cadProduct);
+                                }
+                                else
+                                {
+                                    row[headerMapEntry.Key] = this.GetPropertyValue(headerMapEntry.Value, -1, string.Empty, cadProduct);
+                                }
+
                                 continue;
                             }
 
@@ -271,9 +280,9 @@ namespace IXDELIO.SDK.Converters
                         }
                         else
                         {
-                            // Unmapped headers are filled with 0, except headers that contain
-                            // "##other##", which stay empty.
-                            if (!headerMapEntry.Key.Contains("##other##"))
+                            // Unmapped headers that kept a column are filled with 0, except
+                            // headers that contain "##other##", which stay empty.
+                            if (!removeUnknownColumns && !headerMapEntry.Key.Contains("##other##"))
                             {
                                 row[headerMapEntry.Key] = 0;
                             }
