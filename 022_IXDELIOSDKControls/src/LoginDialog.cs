@@ -134,7 +134,7 @@ namespace IXDELIO.SDK.Controls
             Form form = null;
 
             // Any page whose query holds a "code" key ends the dialog, whatever host served it.
-            if (querystring.AllKeys.Any(key => key.Equals("code")))
+            if (querystring.AllKeys.Any(key => string.Equals(key, "code")))
             {
                 authorizationCode = querystring["code"];
 
