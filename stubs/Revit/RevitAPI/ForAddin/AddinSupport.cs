@@ -1,4 +1,4 @@
-// Stand-in for the Revit API: the members that the add-in (020) calls and the rest of the stand-in lacked —
+// Stand-in for the Revit API: the members that the add-in calls and the rest of the stand-in lacked —
 // family parameter descriptions (tooltips), the project's DataStorage elements with their extensible-storage
 // filter, Entity's disposal and element bounding boxes (the stand-in keeps no solid geometry, so an element's
 // box is the point of its location).

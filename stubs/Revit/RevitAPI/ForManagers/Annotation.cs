@@ -1,4 +1,4 @@
-// Stand-in for the Revit API: text notes and their types, and shared parameter elements, as the managers (002)
+// Stand-in for the Revit API: text notes and their types, and shared parameter elements, as the managers
 // call them.
 using System;
 using System.Linq;
