@@ -18,7 +18,7 @@ using Xunit;
 namespace IXDELIO.Revit.Addin.Settings.Tests
 {
     /// <summary>
-    /// Issue 11's jobs as the host example runs them: settings, about with the update check, the first-run
+    /// The jobs as the host example runs them: settings, about with the update check, the first-run
     /// welcome and registration, and the family check, against the content server stand-in.
     /// </summary>
     [Collection(ContentServerCollection.Name)]
