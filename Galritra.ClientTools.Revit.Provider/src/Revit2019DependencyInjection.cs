@@ -10,7 +10,7 @@ namespace Galritra.ClientTools.Revit.Provider
         {
             // TryAddScoped registers only when no IRevitProvider exists yet, so an earlier
             // registration wins; the cast requires the context to also be a service collection.
-            ServiceCollectionDescriptorExtensions.TryAddScoped<IRevitProvider, Revit2019Provider>((IServiceCollection)applicationContext);
+            applicationContext.TryAddScoped<IRevitProvider, Revit2019Provider>();
             return applicationContext;
         }
     }

@@ -13,7 +13,7 @@ namespace Galritra.ClientTools.Revit.Provider
         /// </summary>
         public static IApplicationContext AddRevit2022Provider(this IApplicationContext applicationContext)
         {
-            ((IServiceCollection)applicationContext).TryAddScoped<IRevitProvider, Revit2022Provider>();
+            applicationContext.TryAddScoped<IRevitProvider, Revit2022Provider>();
             // Returns the same context so registration calls can be chained.
             return applicationContext;
         }

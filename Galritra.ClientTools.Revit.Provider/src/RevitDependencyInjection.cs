@@ -15,7 +15,7 @@ namespace Galritra.ClientTools.Revit.Provider
         /// </summary>
         public static IApplicationContext AddRevitProvider(this IApplicationContext applicationContext)
         {
-            ((IServiceCollection)applicationContext).TryAddScoped<IRevitProvider, DefaultRevitProvider>();
+            applicationContext.TryAddScoped<IRevitProvider, DefaultRevitProvider>();
 
             return applicationContext;
         }

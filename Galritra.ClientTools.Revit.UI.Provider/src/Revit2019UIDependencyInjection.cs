@@ -16,7 +16,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
         /// </summary>
         public static IApplicationContext AddRevitUI2019Provider(this IApplicationContext applicationContext)
         {
-            ((IServiceCollection)applicationContext).TryAddScoped<IRevitUIProvider, Revit2019UIProvider>();
+            applicationContext.TryAddScoped<IRevitUIProvider, Revit2019UIProvider>();
             return applicationContext;
         }
     }

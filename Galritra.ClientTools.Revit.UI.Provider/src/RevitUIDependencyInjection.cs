@@ -13,7 +13,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
     {
         public static IApplicationContext AddRevitUIProvider(this IApplicationContext applicationContext)
         {
-            ((IServiceCollection)applicationContext).TryAddScoped<IRevitUIProvider, DefaultRevitUIProvider>();
+            applicationContext.TryAddScoped<IRevitUIProvider, DefaultRevitUIProvider>();
             return applicationContext;
         }
     }

@@ -17,7 +17,7 @@ namespace Galritra.Revit.Ribbon.API
         /// </summary>
         public static void AddGalritraRevitRibbonAPI(this IApplicationContext applicationContext)
         {
-            ((IServiceCollection)applicationContext).TryAddTransient<IRibbonCreator, RibbonCreator>();
+            applicationContext.TryAddTransient<IRibbonCreator, RibbonCreator>();
             // Logging is added after the ribbon builder; the builder is created only when it is
             // resolved, so this order does not matter at registration time.
             applicationContext.AddGalritraLogging();
