@@ -68,7 +68,7 @@ namespace IXDELIO.SDK.Controls
 
                     // Blocks on the upload; a response beginning with "ERROR: " is a message for
                     // the user, otherwise it is the filter id.
-                    var responseString = ixdelioClient.UploadCADFilterResultAsync(firstFilter).Result.ToString();
+                    var responseString = ixdelioClient.UploadCADFilterResultAsync(firstFilter).Result;
 
                     if (responseString.StartsWith("ERROR: "))
                     {
@@ -119,12 +119,12 @@ namespace IXDELIO.SDK.Controls
         private Size GetFormSize(IntPtr handle)
         {
             var workArea = Screen.FromHandle(handle).WorkingArea;
-            var width = 1d - 0.1 * (workArea.Width / 1920);
+            var widthFactor = 1d - 0.1 * (workArea.Width / 1920);
             // Height also divides the width by 1080, so a 1920 wide screen gives 1 - 0.05 * 1 =
             // 0.95 of the height.
-            var height = 1d - 0.05 * (workArea.Width / 1080);
+            var heightFactor = 1d - 0.05 * (workArea.Width / 1080);
 
-            return (new Size((int)(width * workArea.Width), (int)(height * workArea.Height)));
+            return (new Size((int)(widthFactor * workArea.Width), (int)(heightFactor * workArea.Height)));
         }
 
         private Form OpenBrowser(string accessToken, IWin32Window owner, string caption, string filterId)

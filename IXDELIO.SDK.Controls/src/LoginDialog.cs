@@ -71,12 +71,12 @@ namespace IXDELIO.SDK.Controls
                 ? unformattedUrl.Substring(0, unformattedUrl.Length - 1)
                 : unformattedUrl;
 
-            if (SDKGlobals.Data.TryGetValue("AuthorizationServerUrl", out var searchUrl) &&
+            if (SDKGlobals.Data.TryGetValue("AuthorizationServerUrl", out var authorizationServerUrl) &&
                 !string.IsNullOrEmpty(redirectUrl))
             {
                 // Client id and redirect URL are inserted without URL encoding, so both must
                 // already be valid query text.
-                loginUri = new Uri($"{searchUrl}/OAuth/Authorize?response_type=code&client_id={clientId}&redirect_uri={redirectUrl}&scope={Scope}");
+                loginUri = new Uri($"{authorizationServerUrl}/OAuth/Authorize?response_type=code&client_id={clientId}&redirect_uri={redirectUrl}&scope={Scope}");
 
                 var webView = new WebViewCompatible
                 {

@@ -51,8 +51,7 @@ namespace IXDELIO.SDK.Authorization
                     tokenProvider.AcquireTokens();
 
                     // Returns the Empty token's access token when no static token has been set.
-                    AuthorizationTokens authorizationTokens = tokenProvider.AcquireTokens();
-                    return authorizationTokens.AccessToken;
+                    return tokenProvider.AcquireTokens().AccessToken;
                 }
 
                 // The registry cache is only read on Windows; elsewhere every call goes straight

@@ -156,9 +156,8 @@ namespace IXDELIO.SDK.Converters
                         // Other codes are matched as "code_port_", so code EF1 on port 2 searches
                         // for "EF1_2_".
                         var searchName = cadProperty.Code.StartsWith("uob_prod_", System.StringComparison.OrdinalIgnoreCase) ? cadProperty.Code : $"{cadProperty.Code}_{cadProperty.PortCode}_";
-                        var type = cadProperty.Type;
                         string[] extensions;
-                        switch (type)
+                        switch (cadProperty.Type)
                         {
                             case "C":
                                 extensions = new[] { "X", "Y", "Z" };
@@ -217,13 +216,13 @@ namespace IXDELIO.SDK.Converters
                     dataTable.Columns[0].Caption = string.Empty;
                 }
 
-                foreach (var columnName in headerMapping)
+                foreach (var headerMapEntry in headerMapping)
                 {
                     // When removeUnknownColumns is true, headers without a mapping get no column,
                     // and no value is written for those headers later.
-                    if (removeUnknownColumns == false || (removeUnknownColumns && !string.IsNullOrEmpty(columnName.Value)))
+                    if (removeUnknownColumns == false || (removeUnknownColumns && !string.IsNullOrEmpty(headerMapEntry.Value)))
                     {
-                        dataTable.Columns.Add(columnName.Key);
+                        dataTable.Columns.Add(headerMapEntry.Key);
                     }
                 }
 

@@ -95,14 +95,14 @@ namespace IXDELIO.SDK.Converters
                             {
                                 if (cadProperty.Value?.CoordinateValue != null)
                                 {
-                                    var ranges = new List<string>();
-                                    ranges.Add("X");
-                                    ranges.Add("Y");
-                                    ranges.Add("Z");
+                                    var axes = new List<string>();
+                                    axes.Add("X");
+                                    axes.Add("Y");
+                                    axes.Add("Z");
 
-                                    foreach (var range in ranges)
+                                    foreach (var axis in axes)
                                     {
-                                        var cadObjectParameter = GetCADObjectParameterByProperty(cadObjectParameters, cadProperty, range);
+                                        var cadObjectParameter = GetCADObjectParameterByProperty(cadObjectParameters, cadProperty, axis);
                                         if (cadObjectParameter != null)
                                         {
                                             numericValuedouble = 0d;
@@ -111,7 +111,7 @@ namespace IXDELIO.SDK.Converters
                                                 double.TryParse(cadObjectParameter.Value.Replace(".", ","), System.Globalization.NumberStyles.Any, new System.Globalization.CultureInfo("nl-NL"), out numericValuedouble);
                                             }
 
-                                            switch (range)
+                                            switch (axis)
                                             {
                                                 case "X":
                                                     cadProperty.Value.CoordinateValue.X = numericValuedouble;
