@@ -18,7 +18,7 @@ namespace IXDELIO.SDK.Converters
 
         public DefaultPropertyValueSetter(IMonitoredExecutionContext monitoredExecutionContext)
         {
-            using (monitoredExecutionContext.MonitorConstructor<DataTableConverter>())
+            using (monitoredExecutionContext.MonitorConstructor<DefaultPropertyValueSetter>())
             {
                 this.monitoredExecutionContext = monitoredExecutionContext;
             }
