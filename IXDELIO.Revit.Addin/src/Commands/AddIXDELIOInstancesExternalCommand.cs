@@ -38,7 +38,7 @@ namespace IXDELIO.Revit.Addin.Commands
 
 		public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
 		{
-			using (var m = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<AddIXDELIOInstancesExternalCommand>().WithTiming())
+			using (var executionBlock = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<AddIXDELIOInstancesExternalCommand>().WithTiming())
 			{
 				ApplicationGlobals.ExternalCommandData = commandData;
 
@@ -241,13 +241,12 @@ namespace IXDELIO.Revit.Addin.Commands
 													//When we detect more than 1 product in the averages/group,
 													//we will just generate a new name because the family name
 													//is an a append of all the properties in the IXDELIO family name rule
-													var dt = DateTime.Now;
 													// Ticks are read once and incremented per product,
 													// so names within one group never collide. Example:
 													// ticks 638000000000000000 gives
 													// "Name_638000000000000000", then
 													// "Name_638000000000000001".
-													var ticks = dt.Ticks;
+													var ticks = DateTime.Now.Ticks;
 													foreach (var product in productsByTypename.Value)
 													{
 														product.Name = $"{typeName}_{ticks}";
@@ -586,20 +585,19 @@ namespace IXDELIO.Revit.Addin.Commands
 													else
 													{
 														var parameterManager = ApplicationGlobals.ApplicationContext.GetService<IParameterManager>();
-														var productCodes = new List<string>();
+														var manufacturerNames = new List<string>();
 														var glnsForManufacturers = new List<string>();
 														foreach (var cadProduct in productsByTypename.Value)
 														{
 															// Distinct manufacturer names are collected in
 															// first-seen order and joined with ';', for example
-															// "A;B". Despite its name, productCodes holds
-															// manufacturer names.
+															// "A;B".
 															var manufacturerProp = cadProduct.Properties.FirstOrDefault(cadProperty => cadProperty.Code.Equals("uob_prod_ManufacturerName", StringComparison.OrdinalIgnoreCase));
 															if (manufacturerProp?.Value != null)
 															{
-																if (!productCodes.Contains(manufacturerProp?.Value?.Description))
+																if (!manufacturerNames.Contains(manufacturerProp?.Value?.Description))
 																{
-																	productCodes.Add(manufacturerProp?.Value?.Description);
+																	manufacturerNames.Add(manufacturerProp?.Value?.Description);
 																}
 															}
 
@@ -613,7 +611,7 @@ namespace IXDELIO.Revit.Addin.Commands
 															}
 														}
 
-														parameterManager.SetParameterValue(systemType, GalritraBuiltInParameter.UOB_PROD_MANUFACTURER_NAME, string.Join(";", productCodes));
+														parameterManager.SetParameterValue(systemType, GalritraBuiltInParameter.UOB_PROD_MANUFACTURER_NAME, string.Join(";", manufacturerNames));
 														parameterManager.SetParameterValue(systemType, "uob_prod_ManufacturerGln", string.Join(";", glnsForManufacturers));
 													}
 
@@ -621,7 +619,7 @@ namespace IXDELIO.Revit.Addin.Commands
 												}
 												catch (Exception ex)
 												{
-													m.LogException(ex);
+													executionBlock.LogException(ex);
 
 													if (mepCurveTransaction != null && mepCurveTransaction.HasStarted() && !mepCurveTransaction.HasEnded())
 													{
@@ -674,7 +672,7 @@ namespace IXDELIO.Revit.Addin.Commands
 								Process.Start(logFile);
 							}
 
-							m.LogWarning(content);
+							executionBlock.LogWarning(content);
 						}
 
 						if (information.Length > 0)
@@ -699,7 +697,7 @@ namespace IXDELIO.Revit.Addin.Commands
 							}
 
 							//Log information string
-							m.LogMessage(information.ToString());
+							executionBlock.LogMessage(information.ToString());
 						}
 
 						if (placeTestContent)
@@ -747,7 +745,7 @@ namespace IXDELIO.Revit.Addin.Commands
 							MessageBoxButtons.OK,
 							MessageBoxIcon.Hand);
 
-						m.LogException(ex);
+						executionBlock.LogException(ex);
 					}
 				}
 				catch (IXDELIOClientDataException ex)
@@ -758,7 +756,7 @@ namespace IXDELIO.Revit.Addin.Commands
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Hand);
 
-					m.LogException(ex);
+					executionBlock.LogException(ex);
 				}
 				catch (IXDELIOClientException ex)
 				{
@@ -768,7 +766,7 @@ namespace IXDELIO.Revit.Addin.Commands
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Hand);
 
-					m.LogException(ex);
+					executionBlock.LogException(ex);
 				}
 
 				return Result.Failed;
@@ -1012,20 +1010,20 @@ namespace IXDELIO.Revit.Addin.Commands
 		{
 			// When the mapping is null, the code compared against is null, so Equals always fails
 			// and no property is found. The switch on a null mapping value then returns null.
-			var cAdProperty = cadProperties?.FirstOrDefault(property => property.Code.Equals(cadPropertyMapping?.FeatureCode, StringComparison.OrdinalIgnoreCase));
+			var cadProperty = cadProperties?.FirstOrDefault(property => property.Code.Equals(cadPropertyMapping?.FeatureCode, StringComparison.OrdinalIgnoreCase));
 			switch (cadPropertyMapping?.Value)
 			{
 				case CADPropertyMappingValue.ValueCode:
-					return cAdProperty?.Value.Code;
+					return cadProperty?.Value.Code;
 
 				case CADPropertyMappingValue.ValueDescription:
-					return cAdProperty?.Value.Description;
+					return cadProperty?.Value.Description;
 
 				case CADPropertyMappingValue.NumericValue:
-					return cAdProperty?.Value.NumericValue;
+					return cadProperty?.Value.NumericValue;
 
 				case CADPropertyMappingValue.LogicalValue:
-					return cAdProperty?.Value.LogicalValue;
+					return cadProperty?.Value.LogicalValue;
 
 				case CADPropertyMappingValue.Formula:
 					// Formulas are worked out from the whole property set, not just from the one

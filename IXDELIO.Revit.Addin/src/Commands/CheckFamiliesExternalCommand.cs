@@ -24,7 +24,7 @@ namespace IXDELIO.Revit.Addin.Commands
         /// <param name="elements">Not used in this implementation.</param>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            using var unused = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<CheckFamiliesExternalCommand>(nameof(Execute)).WithTiming();
+            using var executionBlock = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<CheckFamiliesExternalCommand>(nameof(Execute)).WithTiming();
 
             ApplicationGlobals.ExternalCommandData = commandData;
             try
@@ -37,7 +37,7 @@ namespace IXDELIO.Revit.Addin.Commands
                 }
 
                 var lines = new ElementHelper().CheckFamily(document);
-                unused.LogMessage(string.Join(Environment.NewLine, lines));
+                executionBlock.LogMessage(string.Join(Environment.NewLine, lines));
 
                 var taskDialog = new TaskDialog(Properties.Resources.CheckFamiliesSucceededCaption)
                 {
@@ -53,7 +53,7 @@ namespace IXDELIO.Revit.Addin.Commands
             }
             catch (IXDELIOClientException ex)
             {
-                unused.LogException(ex);
+                executionBlock.LogException(ex);
                 MessageBox.Show(ex.Message, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return Result.Failed;
             }

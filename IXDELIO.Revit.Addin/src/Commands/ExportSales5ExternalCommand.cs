@@ -25,7 +25,7 @@ namespace IXDELIO.Revit.Addin.Commands
         {
             // The timing scope is disposed when Execute returns, and it is also used to log
             // warnings and exceptions.
-            using var unused = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<ExportSales5ExternalCommand>(nameof(Execute)).WithTiming();
+            using var executionBlock = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<ExportSales5ExternalCommand>(nameof(Execute)).WithTiming();
 
             ApplicationGlobals.ExternalCommandData = commandData;
             var securityProtocol = ServicePointManager.SecurityProtocol;
@@ -67,7 +67,7 @@ namespace IXDELIO.Revit.Addin.Commands
                                 CommonButtons = TaskDialogCommonButtons.Ok
                             };
                             td.Show();
-                            unused.LogWarning(sales5Exporter.ErrorMessages.ToString());
+                            executionBlock.LogWarning(sales5Exporter.ErrorMessages.ToString());
                         }
                         else
                         {
@@ -86,7 +86,7 @@ namespace IXDELIO.Revit.Addin.Commands
             }
             catch (Exception ex)
             {
-                unused.LogException(ex);
+                executionBlock.LogException(ex);
                 MessageBox.Show(ex.Message, Properties.Resources.Application_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally

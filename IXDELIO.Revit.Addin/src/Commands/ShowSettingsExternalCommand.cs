@@ -19,7 +19,7 @@ namespace IXDELIO.Revit.Addin.Commands
         /// <param name="elements">Not used in this implementation.</param>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            using var unused = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<ShowSettingsExternalCommand>(nameof(Execute)).WithTiming();
+            using var executionBlock = ApplicationGlobals.ApplicationContext.GetService<IMonitoredExecutionContext>().MonitorMethod<ShowSettingsExternalCommand>(nameof(Execute)).WithTiming();
 
             try
             {
@@ -34,7 +34,7 @@ namespace IXDELIO.Revit.Addin.Commands
             }
             catch (Exception ex)
             {
-                unused.LogException(ex);
+                executionBlock.LogException(ex);
                 // The exception is logged and then rethrown unchanged, so Revit still receives and
                 // reports the failure.
                 throw;
