@@ -38,46 +38,45 @@ namespace IXDELIO.Revit.Addin
         #region Analyze
         public CADObjectInfo AnalyzeFamily(FamilyType familyType, bool addUniqueIdentifierForExporting)
         {
-            CADObjectInfo fInfo = new CADObjectInfo();
-            fInfo.LanguageData.Add(new LanguageInfo() { BaseFilename = Path.GetFileNameWithoutExtension(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.PathName), LanguageCode = registryHelper.GetLanguageCode() });
-            fInfo.CadApplication = @"Revit";
-            fInfo.CadApplicationVersion = ApplicationGlobals.UiControlledApplication.ControlledApplication.VersionNumber;
+            CADObjectInfo familyInfo = new CADObjectInfo();
+            familyInfo.LanguageData.Add(new LanguageInfo() { BaseFilename = Path.GetFileNameWithoutExtension(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.PathName), LanguageCode = registryHelper.GetLanguageCode() });
+            familyInfo.CadApplication = @"Revit";
+            familyInfo.CadApplicationVersion = ApplicationGlobals.UiControlledApplication.ControlledApplication.VersionNumber;
             // The ETIM class code comes from whichever parameter name exists first. The formatted
             // value is preferred, with the raw string used when no formatted text exists.
             FamilyParameter eTIM_EC_Parameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("uob_prod_ETIM_EC");
             if (eTIM_EC_Parameter == null) eTIM_EC_Parameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("NLRS_C_code_ETIM");
-            fInfo.EtimClassCode = eTIM_EC_Parameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(eTIM_EC_Parameter)) ? familyType.AsString(eTIM_EC_Parameter) : familyType.AsValueString(eTIM_EC_Parameter);
+            familyInfo.EtimClassCode = eTIM_EC_Parameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(eTIM_EC_Parameter)) ? familyType.AsString(eTIM_EC_Parameter) : familyType.AsValueString(eTIM_EC_Parameter);
             // Three parameter names are tried in order for the model class code.
             FamilyParameter eTIM_MC_Parameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("uob_MC");
             if (eTIM_MC_Parameter == null) eTIM_MC_Parameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("uob_prod_MC");
             if (eTIM_MC_Parameter == null) eTIM_MC_Parameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("NLRS_C_code_ETIM_MC");
-            fInfo.ModelClassCode = eTIM_MC_Parameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(eTIM_MC_Parameter)) ? familyType.AsString(eTIM_MC_Parameter) : familyType.AsValueString(eTIM_MC_Parameter);
+            familyInfo.ModelClassCode = eTIM_MC_Parameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(eTIM_MC_Parameter)) ? familyType.AsString(eTIM_MC_Parameter) : familyType.AsValueString(eTIM_MC_Parameter);
             FamilyParameter lookupTableParameter = ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.get_Parameter("uob_MC_csv");
-            fInfo.LookupTable = lookupTableParameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(lookupTableParameter)) ? familyType.AsString(lookupTableParameter) : familyType.AsValueString(lookupTableParameter);
+            familyInfo.LookupTable = lookupTableParameter == null ? string.Empty : string.IsNullOrEmpty(familyType.AsValueString(lookupTableParameter)) ? familyType.AsString(lookupTableParameter) : familyType.AsValueString(lookupTableParameter);
             DataTable lookup = new DataTable();
-            if (!string.IsNullOrEmpty(fInfo.LookupTable))
+            if (!string.IsNullOrEmpty(familyInfo.LookupTable))
             {
                 // Unload all families loaded by this lookup table, because sometimes these families are still in memory (open) and therefore not deletable!!
                 lookupTableManager.Initialize(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.OwnerFamily.Id);
                 string tempFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"temp");
                 if (!Directory.Exists(tempFolder)) Directory.CreateDirectory(tempFolder);
-                string path = Path.Combine(tempFolder, fInfo.LookupTable + ".csv");
-                lookup = lookupTableManager.GetLookupTable(fInfo.LookupTable, path, false);
+                string path = Path.Combine(tempFolder, familyInfo.LookupTable + ".csv");
+                lookup = lookupTableManager.GetLookupTable(familyInfo.LookupTable, path, false);
                 // A table that cannot be read or has no columns is treated as absent, so the
                 // family is exported without lookup variants.
                 if (lookup == null || lookup.Columns.Count == 0)
                 {
-                    fInfo.LookupTable = string.Empty;
+                    familyInfo.LookupTable = string.Empty;
                     lookup = new DataTable();
                 }
             }
 
-            // The part type is read through a raw built-in parameter id cast to the wrapper enum.
-            Parameter partTypeParameter = parameterManager.GetParameter(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.OwnerFamily, (GalritraBuiltInParameter)(-1114206));
+            Parameter partTypeParameter = parameterManager.GetParameter(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.OwnerFamily, GalritraBuiltInParameter.FAMILY_CONTENT_PART_TYPE);
             if (partTypeParameter != null)
             {
                 PartType partType = (PartType)partTypeParameter.AsInteger();
-                fInfo.Category = partType.ToString();
+                familyInfo.Category = partType.ToString();
             }
 
             foreach (FamilyParameter parameter in ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.GetParameters().Where(p => p.Definition.Name.StartsWith("EC_") || p.Definition.Name.StartsWith("MC_") || p.Definition.Name.StartsWith("uob_")))
@@ -131,7 +130,7 @@ namespace IXDELIO.Revit.Addin
                         break;
                 }
 
-                fInfo.Parameters.Add(new CADObjectParameter()
+                familyInfo.Parameters.Add(new CADObjectParameter()
                 {
                     Name = parameter.Definition.Name,
                     Required = (parameter.Definition.Name.StartsWith("MC_") | isLookupTableParameter),
@@ -145,47 +144,47 @@ namespace IXDELIO.Revit.Addin
             }
             // The type name serves as the identifier, and "Default99999" stands in for an unnamed
             // type.
-            if (addUniqueIdentifierForExporting) fInfo.Parameters.Add(new CADObjectParameter() { Name = "UniqueIdentifier", Required = false, Type = "OTHER", Unit = string.Empty, Value = string.IsNullOrEmpty(familyType.Name) ? "Default99999" : familyType.Name, ValueType = "A" });
-            return fInfo;
+            if (addUniqueIdentifierForExporting) familyInfo.Parameters.Add(new CADObjectParameter() { Name = "UniqueIdentifier", Required = false, Type = "OTHER", Unit = string.Empty, Value = string.IsNullOrEmpty(familyType.Name) ? "Default99999" : familyType.Name, ValueType = "A" });
+            return familyInfo;
         }
 
         public CADObjectInfo AnalyzeSymbol(FamilyInstance familyInstance, bool addUniqueIdentifierForExporting)
         {
-            CADObjectInfo fInfo = new CADObjectInfo();
-            fInfo.LanguageData.Add(new LanguageInfo() { BaseFilename = Path.GetFileNameWithoutExtension(IXDELIOAddInUtilities.ReplaceIllegalFileNameChars((familyInstance.Symbol).Name)), LanguageCode = registryHelper.GetLanguageCode() });
-            fInfo.CadApplication = @"Revit";
-            fInfo.CadApplicationVersion = ApplicationGlobals.UiControlledApplication.ControlledApplication.VersionNumber;
+            CADObjectInfo familyInfo = new CADObjectInfo();
+            familyInfo.LanguageData.Add(new LanguageInfo() { BaseFilename = Path.GetFileNameWithoutExtension(IXDELIOAddInUtilities.ReplaceIllegalFileNameChars((familyInstance.Symbol).Name)), LanguageCode = registryHelper.GetLanguageCode() });
+            familyInfo.CadApplication = @"Revit";
+            familyInfo.CadApplicationVersion = ApplicationGlobals.UiControlledApplication.ControlledApplication.VersionNumber;
             Parameter eTIM_EC_Parameter = (familyInstance.Symbol).LookupParameter("uob_prod_ETIM_EC");
             if (eTIM_EC_Parameter == null) eTIM_EC_Parameter = (familyInstance.Symbol).LookupParameter("NLRS_C_code_ETIM");
-            fInfo.EtimClassCode = eTIM_EC_Parameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, eTIM_EC_Parameter.Definition.Name).ToString();
+            familyInfo.EtimClassCode = eTIM_EC_Parameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, eTIM_EC_Parameter.Definition.Name).ToString();
             Parameter eTIM_MC_Parameter = (familyInstance.Symbol).LookupParameter("uob_MC");
             if (eTIM_MC_Parameter == null) eTIM_MC_Parameter = (familyInstance.Symbol).LookupParameter("uob_prod_MC");
             if (eTIM_MC_Parameter == null) eTIM_MC_Parameter = (familyInstance.Symbol).LookupParameter("NLRS_C_code_ETIM_MC");
-            fInfo.ModelClassCode = eTIM_MC_Parameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, eTIM_MC_Parameter.Definition.Name).ToString();
+            familyInfo.ModelClassCode = eTIM_MC_Parameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, eTIM_MC_Parameter.Definition.Name).ToString();
             Parameter lookupTableParameter = (familyInstance.Symbol).LookupParameter("uob_MC_csv");
             // Instances try more lookup-table parameter names than family documents do, with two
             // spellings differing only in case.
             if (lookupTableParameter == null) lookupTableParameter = (familyInstance.Symbol).LookupParameter("uob_manufacturer_csv");
             if (lookupTableParameter == null) lookupTableParameter = (familyInstance.Symbol).LookupParameter("uob_prod_csv");
             if (lookupTableParameter == null) lookupTableParameter = (familyInstance.Symbol).LookupParameter("uob_prod_CSV");
-            fInfo.LookupTable = lookupTableParameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, lookupTableParameter.Definition.Name).ToString();
+            familyInfo.LookupTable = lookupTableParameter == null ? string.Empty : parameterManager.GetParameterValue(familyInstance.Symbol, lookupTableParameter.Definition.Name).ToString();
             DataTable lookup = new DataTable();
-            if (!string.IsNullOrEmpty(fInfo.LookupTable))
+            if (!string.IsNullOrEmpty(familyInfo.LookupTable))
             {
                 // Unload all families loaded by this lookup table, because sometimes these families are still in memory (open) and therefore not deletable!!
                 lookupTableManager.Initialize(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, (familyInstance.Symbol.Family).Id);
                 string tempFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), @"temp");
                 if (!Directory.Exists(tempFolder)) Directory.CreateDirectory(tempFolder);
-                string path = Path.Combine(tempFolder, fInfo.LookupTable + ".csv");
-                lookup = lookupTableManager.GetLookupTable(fInfo.LookupTable, path, false) ?? new DataTable();
+                string path = Path.Combine(tempFolder, familyInfo.LookupTable + ".csv");
+                lookup = lookupTableManager.GetLookupTable(familyInfo.LookupTable, path, false) ?? new DataTable();
             }
 
             // The category is set only when the family carries a part type.
-            Parameter partTypeParameter = parameterManager.GetParameter(familyInstance.Symbol.Family, (GalritraBuiltInParameter)(-1114206));
+            Parameter partTypeParameter = parameterManager.GetParameter(familyInstance.Symbol.Family, GalritraBuiltInParameter.FAMILY_CONTENT_PART_TYPE);
             if (partTypeParameter != null)
             {
                 PartType partType = (PartType)partTypeParameter.AsInteger();
-                fInfo.Category = partType.ToString();
+                familyInfo.Category = partType.ToString();
             }
 
             // Type parameters are added first and instance parameters after. A name present on
@@ -194,32 +193,32 @@ namespace IXDELIO.Revit.Addin
             {
                 if (parameter.Definition.Name.StartsWith("EC_") || parameter.Definition.Name.StartsWith("MC_") || parameter.Definition.Name.StartsWith("uob_"))
                 {
-                    fInfo.Parameters.Add(GetParameterInfo(familyInstance.Symbol, parameter, lookup));
+                    familyInfo.Parameters.Add(GetParameterInfo(familyInstance.Symbol, parameter, lookup));
                 }
             }
             foreach (Parameter parameter in (familyInstance).Parameters)
             {
                 if (parameter.Definition.Name.StartsWith("EC_") || parameter.Definition.Name.StartsWith("MC_") || parameter.Definition.Name.StartsWith("uob_"))
                 {
-                    fInfo.Parameters.Add(GetParameterInfo(familyInstance, parameter, lookup));
+                    familyInfo.Parameters.Add(GetParameterInfo(familyInstance, parameter, lookup));
                 }
             }
             // Instances use their element id as the identifier instead of a type name.
-            if (addUniqueIdentifierForExporting) fInfo.Parameters.Add(new CADObjectParameter() { Name = "UniqueIdentifier", Required = false, Type = "OTHER", Unit = string.Empty, Value = (familyInstance.Id)?.IntegerValue.ToString(), ValueType = "A" });
-            return fInfo;
+            if (addUniqueIdentifierForExporting) familyInfo.Parameters.Add(new CADObjectParameter() { Name = "UniqueIdentifier", Required = false, Type = "OTHER", Unit = string.Empty, Value = (familyInstance.Id)?.IntegerValue.ToString(), ValueType = "A" });
+            return familyInfo;
         }
 
         public Dictionary<string, CADObjectInfo> AnalyzeFamilyTypes(bool addUniqueIdentifierForExporting)
         {
-            Dictionary<string, CADObjectInfo> fInfoCollection = new Dictionary<string, CADObjectInfo>();
+            Dictionary<string, CADObjectInfo> familyInfos = new Dictionary<string, CADObjectInfo>();
             // In a family document every type is analysed and keyed by type name. In a project
             // only the selected family instances are used.
             if (ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.IsFamilyDocument)
             {
-                foreach (FamilyType fType in ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.Types)
+                foreach (FamilyType familyType in ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document.FamilyManager.Types)
                 {
                     // Dictionary.Add throws if two types share a name.
-                    fInfoCollection.Add(fType.Name, AnalyzeFamily(fType, addUniqueIdentifierForExporting));
+                    familyInfos.Add(familyType.Name, AnalyzeFamily(familyType, addUniqueIdentifierForExporting));
                 }
             }
             else
@@ -235,9 +234,9 @@ namespace IXDELIO.Revit.Addin
                             {
                                 // Keys combine family name and type or row key, so repeated
                                 // selections of the same type export once and produce one image.
-                                if (!fInfoCollection.ContainsKey(familyInstance.Symbol.FamilyName + "_" + lookupTableType.Key))
+                                if (!familyInfos.ContainsKey(familyInstance.Symbol.FamilyName + "_" + lookupTableType.Key))
                                 {
-                                    fInfoCollection.Add(familyInstance.Symbol.FamilyName + "_" + lookupTableType.Key, lookupTableType.Value);
+                                    familyInfos.Add(familyInstance.Symbol.FamilyName + "_" + lookupTableType.Key, lookupTableType.Value);
                                     // Make image
                                     CreateImage(familyInstance, familyInstance.Symbol.FamilyName + "_" + lookupTableType.Key);
                                 }
@@ -245,9 +244,9 @@ namespace IXDELIO.Revit.Addin
                         }
                         else
                         {
-                            if (!fInfoCollection.ContainsKey(familyInstance.Symbol.FamilyName + "_" + familyInstance.Symbol.Name))
+                            if (!familyInfos.ContainsKey(familyInstance.Symbol.FamilyName + "_" + familyInstance.Symbol.Name))
                             {
-                                fInfoCollection.Add(familyInstance.Symbol.FamilyName + "_" + familyInstance.Symbol.Name, familyInfo);
+                                familyInfos.Add(familyInstance.Symbol.FamilyName + "_" + familyInstance.Symbol.Name, familyInfo);
                                 // Make image
                                 CreateImage(familyInstance, familyInstance.Symbol.FamilyName + "_" + familyInstance.Symbol.Name);
                             }
@@ -255,7 +254,7 @@ namespace IXDELIO.Revit.Addin
                     }
                 }
             }
-            return fInfoCollection;
+            return familyInfos;
         }
         #endregion Analyze
 
@@ -340,8 +339,8 @@ namespace IXDELIO.Revit.Addin
                     // Row keys have "dummy" replaced by "default" in any letter case. A row named
                     // "Dummy_A" is therefore keyed "default_A", and two rows that differ only in
                     // that word collapse to one type.
-                    string rowValue0 = Regex.Replace(row[0].ToString(), @"dummy", "default", RegexOptions.IgnoreCase);
-                    if (!types.ContainsKey(rowValue0))
+                    string rowKey = Regex.Replace(row[0].ToString(), @"dummy", "default", RegexOptions.IgnoreCase);
+                    if (!types.ContainsKey(rowKey))
                     {
                         CADObjectInfo typeInfo = new CADObjectInfo()
                         { CadApplication = familyInfo.CadApplication, CadApplicationVersion = familyInfo.CadApplicationVersion, Category = familyInfo.Category, EtimClassCode = familyInfo.EtimClassCode, EtimClassCodeVersion = familyInfo.EtimClassCodeVersion, EtimModelClassCodeVersion = familyInfo.EtimModelClassCodeVersion, LanguageData = familyInfo.LanguageData, LookupTable = familyInfo.LookupTable, ModelClassCode = familyInfo.ModelClassCode, Status = familyInfo.Status, Tags = familyInfo.Tags };
@@ -378,7 +377,7 @@ namespace IXDELIO.Revit.Addin
                             }
                             typeInfo.Parameters.Add(new CADObjectParameter() { Name = parameter.Name, NewType = parameter.NewType, Required = parameter.Required, Type = parameter.Type, Unit = parameter.Unit, Value = value, ValueType = parameter.ValueType });
                         }
-                        types.Add(rowValue0, typeInfo);
+                        types.Add(rowKey, typeInfo);
                     }
                     // The counter advances on every row, including rows skipped as duplicate keys.
                     // Row numbers in the identifiers therefore follow the table position, not the
