@@ -63,7 +63,7 @@ namespace IXDELIO.Revit.Addin.Utilities
             var xValue = 0.0;
             var yValue = 0.0;
 
-            var minYValue = 0.0;
+            var maxRowDepth = 0.0;
 
             // This copies the incoming details into the field. PlaceInstancesOfAddedLookupTypes
             // and WriteBIMReadyList work from the field. In this method the parameter of the same
@@ -79,10 +79,10 @@ namespace IXDELIO.Revit.Addin.Utilities
                     instancesPlaced = 0;
                     xValue = 0;
                     // Rows are spaced by twice the tallest bounding box seen so far, never just
-                    // the current row's height. minYValue is a running maximum that is never
+                    // the current row's height. maxRowDepth is a running maximum that is never
                     // reset. If the tallest instance so far is 0.8 high, the next row starts 1.6
                     // further along Y.
-                    yValue += 2 * minYValue;
+                    yValue += 2 * maxRowDepth;
                 }
 
                 using Transaction transaction = new Transaction(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, "new instance");
@@ -116,10 +116,10 @@ namespace IXDELIO.Revit.Addin.Utilities
                     var boundingBoxXYZ = familyInstance.get_BoundingBox(null);
 
                     //get biggest y size for spacing between rows. 
-                    double minYBoundingBoxValue =
+                    double yBoundingBoxValue =
                         boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y;
 
-                    minYValue = minYValue < minYBoundingBoxValue ? minYBoundingBoxValue : minYValue;
+                    maxRowDepth = maxRowDepth < yBoundingBoxValue ? yBoundingBoxValue : maxRowDepth;
 
                     //get x size for spacing between symbols
                     double xBoundingBoxValue = boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X;
@@ -132,7 +132,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                     ElementTransformUtils.MoveElement(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, familyInstance.Id,
                         new XYZ(
                             xValue + middleXBoundingBoxValue + 10000 + instanceID,
-                            yValue + (familySymbol == null ? minYBoundingBoxValue / 2 : 0),
+                            yValue + (familySymbol == null ? yBoundingBoxValue / 2 : 0),
                             0 - boundingBoxXYZ.Min.Z));
                     transaction.Commit();
 
@@ -173,16 +173,16 @@ namespace IXDELIO.Revit.Addin.Utilities
                         }
 
                         BoundingBoxXYZ boundingBoxXYZError = error.get_BoundingBox(null);
-                        double xHoogte =
+                        double halfMarkerWidth =
                             (boundingBoxXYZError.Max.X - boundingBoxXYZError.Min.X) / 2;
-                        double yHoogte =
+                        double halfMarkerDepth =
                             (boundingBoxXYZError.Max.Y - boundingBoxXYZError.Min.Y) / 2;
 
                         transaction.Start();
                         ElementTransformUtils.MoveElement(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, error.Id,
                             new XYZ(
-                                xValue + middleXBoundingBoxValue + 10000 + error.Id.IntegerValue - xHoogte,
-                                yValue + yHoogte,
+                                xValue + middleXBoundingBoxValue + 10000 + error.Id.IntegerValue - halfMarkerWidth,
+                                yValue + halfMarkerDepth,
                                 0 - boundingBoxXYZ.Min.Z + (boundingBoxXYZ.Max.Z - boundingBoxXYZ.Min.Z)));
                         transaction.Commit();
                     }
@@ -260,7 +260,7 @@ namespace IXDELIO.Revit.Addin.Utilities
             if (lookupTableFamilyTypes.Count > 0)
             {
                 PlaceInstancesOfAddedLookupTypes(lookupTableFamilyTypes, instancesPlaced, instancesPerRow, xValue,
-                    yValue, minYValue);
+                    yValue, maxRowDepth);
             }
 
             if (bimReadyList.Count() > 0)
@@ -360,15 +360,15 @@ namespace IXDELIO.Revit.Addin.Utilities
         /// <param name="instancesPlaced">The instances placed.</param>
         /// <param name="xValue">The x value.</param>
         /// <param name="yValue">The y value.</param>
-        /// <param name="minYValue">The minimum y value.</param>
-        private void PlaceInstancesOfAddedLookupTypes(Dictionary<FamilySymbol, KeyValuePair<string, IList<string>>> lookupTableFamilyTypes, int instancesPlaced, int instancesPerRow, double xValue, double yValue, double minYValue)
+        /// <param name="maxRowDepth">The largest instance depth placed so far.</param>
+        private void PlaceInstancesOfAddedLookupTypes(Dictionary<FamilySymbol, KeyValuePair<string, IList<string>>> lookupTableFamilyTypes, int instancesPlaced, int instancesPerRow, double xValue, double yValue, double maxRowDepth)
         {
             using var monitoredExecution = monitoredExecutionContext.MonitorMethod<PlacementHelper>(nameof(PlaceInstancesOfAddedLookupTypes))
                 .WithParameter(nameof(lookupTableFamilyTypes), lookupTableFamilyTypes)
                 .WithParameter(nameof(instancesPlaced), instancesPlaced)
                 .WithParameter(nameof(xValue), xValue)
                 .WithParameter(nameof(yValue), yValue)
-                .WithParameter(nameof(minYValue), minYValue)
+                .WithParameter(nameof(maxRowDepth), maxRowDepth)
                 .WithTiming();
 
             foreach (var addedFamilyType in lookupTableFamilyTypes)
@@ -433,7 +433,7 @@ namespace IXDELIO.Revit.Addin.Utilities
                         {
                             instancesPlaced = 0;
                             xValue = 0;
-                            yValue += 2 * minYValue;
+                            yValue += 2 * maxRowDepth;
                         }
 
                         transaction.Start();
@@ -517,10 +517,10 @@ namespace IXDELIO.Revit.Addin.Utilities
                         }
 
                         BoundingBoxXYZ boundingBoxXYZ = familyInstance.get_BoundingBox(null);
-                        double minYBoundingBoxValue =
+                        double yBoundingBoxValue =
                                       boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y;
 
-                        minYValue = minYValue < minYBoundingBoxValue ? minYBoundingBoxValue : minYValue;
+                        maxRowDepth = maxRowDepth < yBoundingBoxValue ? yBoundingBoxValue : maxRowDepth;
 
                         double xBoundingBoxValue = boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X;
 
@@ -542,15 +542,15 @@ namespace IXDELIO.Revit.Addin.Utilities
                                 etimCode,
                                 parameterManager.GetParameterValue(familyInstance, "uob_prod_ProductCode"));
                             BoundingBoxXYZ boundingBoxXYZError = error.get_BoundingBox(null);
-                            double xHoogte =
+                            double halfMarkerWidth =
                                 (boundingBoxXYZError.Max.X - boundingBoxXYZError.Min.X) / 2;
-                            double yHoogte =
+                            double halfMarkerDepth =
                                 (boundingBoxXYZError.Max.Y - boundingBoxXYZError.Min.Y) / 2;
 
                             transaction.Start();
                             ElementTransformUtils.MoveElement(ApplicationGlobals.ExternalCommandData.Application.ActiveUIDocument.Document, error.Id,
-                                new XYZ(xValue + middleXBoundingBoxValue + 10000 + error.Id.IntegerValue - xHoogte,
-                                    yValue + yHoogte,
+                                new XYZ(xValue + middleXBoundingBoxValue + 10000 + error.Id.IntegerValue - halfMarkerWidth,
+                                    yValue + halfMarkerDepth,
                                     0 - boundingBoxXYZ.Min.Z + (boundingBoxXYZ.Max.Z - boundingBoxXYZ.Min.Z)));
                             transaction.Commit();
                         }
