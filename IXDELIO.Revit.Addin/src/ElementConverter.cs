@@ -73,10 +73,10 @@ namespace IXDELIO.Revit.Addin
             if (element is FamilyInstance familyInstance)
             {
                 ExtensibleStorageHelper helper = new ExtensibleStorageHelper();
-                string order = helper.GetIXDELIOData(familyInstance.Symbol);
+                string storedData = helper.GetIXDELIOData(familyInstance.Symbol);
                 // Saved catalogue data on the symbol takes precedence; the symbol's type is used
                 // only when nothing is stored.
-                CADFilterResult filterResult = !String.IsNullOrEmpty(order) ? JsonConvert.DeserializeObject<CADFilterResult>(order) : IXDELIOAddInUtilities.CreateCADFilterResultForFamilySymbol(familyInstance.Symbol);
+                CADFilterResult filterResult = !String.IsNullOrEmpty(storedData) ? JsonConvert.DeserializeObject<CADFilterResult>(storedData) : IXDELIOAddInUtilities.CreateCADFilterResultForFamilySymbol(familyInstance.Symbol);
                 // A missing result means the element cannot be converted; null makes the caller
                 // report it by name.
                 if (filterResult == null) { return null; }

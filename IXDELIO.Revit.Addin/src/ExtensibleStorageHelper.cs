@@ -28,8 +28,7 @@ namespace IXDELIO.Revit.Addin {
                 // the same as no schema and yields an empty string.
                 if (!(entity.Schema is null))
                 {
-                    var ixdelioData = entity.Get<string>(schema.GetField(ixdelioDataFieldName));
-                    return ixdelioData;
+                    return entity.Get<string>(schema.GetField(ixdelioDataFieldName));
                 }
             }
             return string.Empty;

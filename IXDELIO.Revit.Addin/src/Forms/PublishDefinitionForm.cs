@@ -111,7 +111,7 @@ namespace IXDELIO.Revit.Addin.Forms
             buttonCancel.Text = Resources.Settings_CancelButtonText;
         }
 
-        private void SettingsForm_Load(object sender, EventArgs e)
+        private void PublishDefinitionForm_Load(object sender, EventArgs e)
         {
             // The analysis on load covers only the family's current type. ExportData walks all
             // types.
@@ -247,7 +247,7 @@ namespace IXDELIO.Revit.Addin.Forms
                 };
             }
 
-            var control = new T
+            return new T
             {
                 Name = name,
                 Text = value,
@@ -255,7 +255,6 @@ namespace IXDELIO.Revit.Addin.Forms
                 Font = new Font("Segoe UI", 10F, (typeof(T).Equals(typeof(Label)) ? FontStyle.Bold : FontStyle.Regular)),
                 Enabled = !showReadonly
             };
-            return control;
         }
 
         private void ButtonAddTemplateName_Click(object sender, EventArgs e)
@@ -306,9 +305,9 @@ namespace IXDELIO.Revit.Addin.Forms
                 xmlWriter.WriteEndElement();
 
                 int lineNumber = 1;
-                foreach (var fti in familyTypeInfos)
+                foreach (var familyTypeInfo in familyTypeInfos)
                 {
-                    FillProductLine(xmlWriter, lineNumber, fti.Key, fti.Value);
+                    FillProductLine(xmlWriter, lineNumber, familyTypeInfo.Key, familyTypeInfo.Value);
                     lineNumber++;
                 }
 
@@ -324,7 +323,7 @@ namespace IXDELIO.Revit.Addin.Forms
         {
             // Exact, case-sensitive name match. When this parameter is found, it supplies the
             // ProductModel description.
-            var manufacturersProductId = familyTypeInfo.Parameters.FirstOrDefault(p => p.Name.Equals("uob_prod_ShortDescription"));
+            var shortDescriptionParameter = familyTypeInfo.Parameters.FirstOrDefault(p => p.Name.Equals("uob_prod_ShortDescription"));
             xmlWriter.WriteStartElement("ProductLine");
             xmlWriter.WriteElementString("LineNumber", lineNumber.ToString());
             xmlWriter.WriteElementString("StatusCode", "126");
@@ -350,7 +349,7 @@ namespace IXDELIO.Revit.Addin.Forms
             // The description is capped at 35 characters: a 50-character value keeps its first 35,
             // a 20-character value is kept whole. The parameter is preferred when present, even if
             // its value is empty; otherwise the first entry's BaseFilename is used.
-            xmlWriter.WriteElementString("Description", manufacturersProductId != null ? manufacturersProductId.Value.Substring(0, manufacturersProductId.Value.Length < 35 ? manufacturersProductId.Value.Length : 35) : familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Substring(0, familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Length < 35 ? familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Length : 35));
+            xmlWriter.WriteElementString("Description", shortDescriptionParameter != null ? shortDescriptionParameter.Value.Substring(0, shortDescriptionParameter.Value.Length < 35 ? shortDescriptionParameter.Value.Length : 35) : familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Substring(0, familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Length < 35 ? familyTypeInfo.LanguageData.FirstOrDefault().BaseFilename.Length : 35));
             xmlWriter.WriteElementString("LanguageCode", familyTypeInfo.LanguageData.FirstOrDefault().LanguageCode.ToUpperInvariant());
             xmlWriter.WriteEndElement();
 
@@ -1124,7 +1123,7 @@ namespace IXDELIO.Revit.Addin.Forms
             this.Name = "PublishDefinitionForm";
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "SettingsForm";
-            this.Load += new EventHandler(this.SettingsForm_Load);
+            this.Load += new EventHandler(this.PublishDefinitionForm_Load);
             this.panelBottom.ResumeLayout(false);
             this.panelBottom.PerformLayout();
             this.panelButtons.ResumeLayout(false);

@@ -56,7 +56,7 @@ namespace IXDELIO.Revit.Addin.Forms
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void SettingsForm_Load(object sender, EventArgs e)
+        private void TypenameComposerForm_Load(object sender, EventArgs e)
         {
             // A null or empty list still shows one blank field so there is something to edit.
             if (this.TypenameSyntaxItems == null || this.TypenameSyntaxItems.Count == 0)
@@ -455,7 +455,7 @@ namespace IXDELIO.Revit.Addin.Forms
             Name = "TypenameComposerForm";
             StartPosition = FormStartPosition.CenterParent;
             Text = "TypenameComposerForm";
-            Load += SettingsForm_Load;
+            Load += TypenameComposerForm_Load;
             panelBottom.ResumeLayout(false);
             panelBottom.PerformLayout();
             panelButtons.ResumeLayout(false);

@@ -39,16 +39,16 @@ namespace IXDELIO.Revit.Addin.Forms
             this.lblInformation.Text = Resources.Welcome_Title;
             this.lblWelcomeBody.Text = Resources.Welcome_Body;
             // This is set after the Text above because the area indexes into that exact string.
-            this.lblWelcomeBody.LinkArea = SetLinkArea(linkHere.Split(';'), this.lblWelcomeBody.Text);
+            this.lblWelcomeBody.LinkArea = FindLinkArea(linkHere.Split(';'), this.lblWelcomeBody.Text);
             this.lblQuestions.Text = Resources.Welcome_Questions;
-            this.lblQuestions.LinkArea = SetLinkArea(linkMail.Split(';'), this.lblQuestions.Text);
+            this.lblQuestions.LinkArea = FindLinkArea(linkMail.Split(';'), this.lblQuestions.Text);
             this.btnOk.Text = Resources.About_OkButtonText;
         }
         /// <summary>
         /// Takes the last occurrence of the first candidate found past index 0: "Click here" gives
         /// start 6, length 4. No match gives an empty area.
         /// </summary>
-        private LinkArea SetLinkArea(string[] links, string text)
+        private LinkArea FindLinkArea(string[] links, string text)
         {
             var linkStart = 0;
             var linkLength = 0;

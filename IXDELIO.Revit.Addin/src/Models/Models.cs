@@ -240,8 +240,8 @@ namespace IXDELIO.Revit.Addin.Models
                                     // A filter parameter is matched to the first product property
                                     // whose key its name starts with. If no property matches, the
                                     // filter is skipped and does not reject the product.
-                                    var args = productProperties.FirstOrDefault(tmp => filterParameterValue.ParameterName.StartsWith(tmp.Key, StringComparison.OrdinalIgnoreCase));
-                                    if (args.Value != null)
+                                    var productProperty = productProperties.FirstOrDefault(tmp => filterParameterValue.ParameterName.StartsWith(tmp.Key, StringComparison.OrdinalIgnoreCase));
+                                    if (productProperty.Value != null)
                                     {
                                         // "<>0" (with or without a space) passes only for numeric
                                         // properties whose value parses to non-zero. Non-numeric
@@ -249,9 +249,9 @@ namespace IXDELIO.Revit.Addin.Models
                                         // counts as 0.
                                         if (filterParameterValue.ParameterValue.Equals("<>0", StringComparison.OrdinalIgnoreCase) || filterParameterValue.ParameterValue.Equals("<> 0", StringComparison.OrdinalIgnoreCase))
                                         {
-                                            if (args.Value.ValueType == ParameterValueType.Number)
+                                            if (productProperty.Value.ValueType == ParameterValueType.Number)
                                             {
-                                                double.TryParse(args.Value.Value?.ToString(), out double value);
+                                                double.TryParse(productProperty.Value.Value?.ToString(), out double value);
                                                 if (value == 0)
                                                 {
                                                     found = false;
@@ -266,7 +266,7 @@ namespace IXDELIO.Revit.Addin.Models
                                         {
                                             // "IsNullOrEmpty" passes only when the property value
                                             // is null, empty or whitespace.
-                                            if (!string.IsNullOrWhiteSpace(args.Value?.Value?.ToString()))
+                                            if (!string.IsNullOrWhiteSpace(productProperty.Value?.Value?.ToString()))
                                             {
                                                 found = false;
                                             }
@@ -278,18 +278,18 @@ namespace IXDELIO.Revit.Addin.Models
                                             // ". It fails if no property is found for X.
                                             string filterParameterName = filterParameterValue.ParameterValue.Substring(7, filterParameterValue.ParameterValue.Length - 7).Trim();
                                             var filterProductProperty = productProperties.FirstOrDefault(tmp => filterParameterName.StartsWith(tmp.Key, StringComparison.OrdinalIgnoreCase));
-                                            if (string.IsNullOrEmpty(filterProductProperty.Key) || !object.Equals(filterProductProperty.Value?.Value, args.Value.Value))
+                                            if (string.IsNullOrEmpty(filterProductProperty.Key) || !object.Equals(filterProductProperty.Value?.Value, productProperty.Value.Value))
                                             {
                                                 found = false;
                                             }
                                         }
-                                        else if (args.Value.ValueType == ParameterValueType.YesNo)
+                                        else if (productProperty.Value.ValueType == ParameterValueType.YesNo)
                                         {
                                             // Yes/no filters accept "true"/"false" in any case;
                                             // any other text counts as true only when it is
                                             // exactly "1".
                                             var parsed = bool.TryParse(filterParameterValue.ParameterValue, out bool result);
-                                            if (!Convert.ToBoolean(args.Value.Value).Equals((parsed ? result : filterParameterValue.ParameterValue == "1")))
+                                            if (!Convert.ToBoolean(productProperty.Value.Value).Equals((parsed ? result : filterParameterValue.ParameterValue == "1")))
                                             {
                                                 found = false;
                                             }
@@ -298,7 +298,7 @@ namespace IXDELIO.Revit.Addin.Models
                                         {
                                             // Every other filter is an exact, case-sensitive match
                                             // on the value's string form.
-                                            if (args.Value.Value == null || !args.Value.Value.ToString().Equals(filterParameterValue.ParameterValue))
+                                            if (productProperty.Value.Value == null || !productProperty.Value.Value.ToString().Equals(filterParameterValue.ParameterValue))
                                             {
                                                 found = false;
                                             }
