@@ -381,20 +381,19 @@ namespace Galritra.ClientTools
             Image returnValue = null;
             if (string.IsNullOrEmpty(imageName))
                 return returnValue;
-            string zipFolders = appBaseFolder;
             try
             {
                 // A zip container is tried first; the plain file, then the base folder, then its
                 // images subfolder are tried only when no zip stream is found.
-                Stream stream = GetImageFromZip(zipFolders, imageName);
+                Stream stream = GetImageFromZip(appBaseFolder, imageName);
                 if (stream == null)
                 {
                     if (!File.Exists(imageName))
                     {
-                        if (File.Exists(Path.Combine(zipFolders, imageName)))
-                            imageName = Path.Combine(zipFolders, imageName);
+                        if (File.Exists(Path.Combine(appBaseFolder, imageName)))
+                            imageName = Path.Combine(appBaseFolder, imageName);
                         else
-                            imageName = Path.Combine(zipFolders, "images\\" + imageName);
+                            imageName = Path.Combine(appBaseFolder, "images\\" + imageName);
                     }
 
                     if (File.Exists(imageName))
@@ -431,9 +430,9 @@ namespace Galritra.ClientTools
             int k;
             int i;
             // The top-left pixel is taken as the background colour.
-            Color clr1 = sourceBitmap.GetPixel(0, 0);
-            Color clr2;
-            clr2 = default(Color);
+            Color backgroundColor = sourceBitmap.GetPixel(0, 0);
+            Color pixelColor;
+            pixelColor = default(Color);
             int width = sourceBitmap.Width;
             int height = sourceBitmap.Height;
             int left = width;
@@ -446,10 +445,10 @@ namespace Galritra.ClientTools
                 i = 0;
                 do
                 {
-                    clr2 = sourceBitmap.GetPixel(i, k);
+                    pixelColor = sourceBitmap.GetPixel(i, k);
                     // A pixel counts as content when any one channel differs from the
                     // background.
-                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
+                    if (((pixelColor.R != backgroundColor.R) || (pixelColor.G != backgroundColor.G)) || (pixelColor.B != backgroundColor.B))
                     {
                         if (left > i)
                         {
@@ -483,8 +482,8 @@ namespace Galritra.ClientTools
                 i = 0;
                 do
                 {
-                    clr2 = sourceBitmap.GetPixel(i, k);
-                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
+                    pixelColor = sourceBitmap.GetPixel(i, k);
+                    if (((pixelColor.R != backgroundColor.R) || (pixelColor.G != backgroundColor.G)) || (pixelColor.B != backgroundColor.B))
                     {
                         if (left > i)
                         {
@@ -513,8 +512,8 @@ namespace Galritra.ClientTools
                 i = 0;
                 do
                 {
-                    clr2 = sourceBitmap.GetPixel(i, k);
-                    if (((clr2.R != clr1.R) || (clr2.G != clr1.G)) || (clr2.B != clr1.B))
+                    pixelColor = sourceBitmap.GetPixel(i, k);
+                    if (((pixelColor.R != backgroundColor.R) || (pixelColor.G != backgroundColor.G)) || (pixelColor.B != backgroundColor.B))
                     {
                         if (left > i)
                         {
@@ -811,8 +810,7 @@ namespace Galritra.ClientTools
                 diOut.Create();
             }
             string target = Path.Combine(subFolder, fileName);
-            bool result = zipLibrary.UnzipFile(zipContainerName, target, targetPath, extractFullPath);
-            return result;
+            return zipLibrary.UnzipFile(zipContainerName, target, targetPath, extractFullPath);
         }
 
         /// <summary>
@@ -954,9 +952,8 @@ namespace Galritra.ClientTools
                 return result;
             }
             zipStream.Seek(0, SeekOrigin.Begin);
-            Stream intStream = zipStream;
 
-            using (ZipFile zip = ZipFile.Read(intStream, new ReadOptions { Encoding = ZipEncoding }))
+            using (ZipFile zip = ZipFile.Read(zipStream, new ReadOptions { Encoding = ZipEncoding }))
             {
                 zip.FlattenFoldersOnExtract = flattenOnExtract;
                 zip.TempFileFolder = extractionPath;

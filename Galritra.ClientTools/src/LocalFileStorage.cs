@@ -62,19 +62,19 @@ namespace Galritra.ClientTools
           if (this.Exists(key))
           {
             // Construct the filepath of the metadata and the complete file.
-            string metadataPath = this.DetermineFilePath(key, true);
-            string filePath = this.DetermineFilePath(key, false);
+            string contentPath = this.DetermineFilePath(key, true);
+            string metadataPath = this.DetermineFilePath(key, false);
 
             // Delete the files.
+            executionBlock.LogVerbose(string.Format("Deleting file '{0}'.", contentPath));
+            // The content file is deleted first; if the metadata delete then fails, the leftover
+            // metadata file alone makes the item report as not existing.
+            File.Delete(contentPath);
+            executionBlock.LogVerbose(string.Format("Deleted file '{0}'.", contentPath));
+
             executionBlock.LogVerbose(string.Format("Deleting file '{0}'.", metadataPath));
-            // The metadata is deleted first; if the content delete then fails, the leftover
-            // content file alone makes the item report as not existing.
             File.Delete(metadataPath);
             executionBlock.LogVerbose(string.Format("Deleted file '{0}'.", metadataPath));
-
-            executionBlock.LogVerbose(string.Format("Deleting file '{0}'.", filePath));
-            File.Delete(filePath);
-            executionBlock.LogVerbose(string.Format("Deleted file '{0}'.", filePath));
           }
         }
         catch (Exception ex)
@@ -262,11 +262,11 @@ namespace Galritra.ClientTools
           executionBlock.LogVerbose(string.Format("Storing file '{0}'.", metadataPath));
 
           // Store the metadata in the cacheinfo file.
-          string metadataBox = JsonConvert.SerializeObject(item.Metadata);
+          string metadataJson = JsonConvert.SerializeObject(item.Metadata);
 
           // The metadata is written before the content, so a failure between the two writes leaves
           // a pair where Exists may still see an older content file as valid.
-          File.WriteAllText(metadataPath, metadataBox);
+          File.WriteAllText(metadataPath, metadataJson);
 
           executionBlock.LogVerbose(string.Format("Stored file '{0}'.", metadataPath));
 
