@@ -23,7 +23,7 @@ namespace Galritra.ClientTools.Revit.Managers
 
         public bool Displace(Element element, InstancePlacement instancePlacement)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(element), element)
                                          .WithParameter(nameof(instancePlacement), instancePlacement)
                                          .WithTiming())
@@ -56,7 +56,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                     return false;
                 }
             }

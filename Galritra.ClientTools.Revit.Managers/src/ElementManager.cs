@@ -646,7 +646,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 // The search radius starts at maxDistance, given in millimetres, and shrinks to
                 // each accepted distance. As a result the last accepted target is the nearest one
                 // passing all checks.
-                var mm = utilManager.Mm2F(maxDistance);
+                var searchRadius = utilManager.Mm2F(maxDistance);
                 // targetConnectors must not be null when baseElement has connectors, because it is
                 // enumerated without a check.
                 foreach (Connector tc in targetConnectors)
@@ -667,7 +667,7 @@ namespace Galritra.ClientTools.Revit.Managers
                         continue;
                     }
 
-                    if (mm <= distance)
+                    if (searchRadius <= distance)
                     {
                         continue;
                     }
@@ -683,7 +683,7 @@ namespace Galritra.ClientTools.Revit.Managers
                         continue;
                     }
 
-                    mm = distance;
+                    searchRadius = distance;
                     found = tc;
                 }
 
@@ -727,23 +727,23 @@ namespace Galritra.ClientTools.Revit.Managers
                 break;
             }
 
-            var found1 = GetClosestConnector(baseElement, point);
-            if (found1 == null)
+            var baseConnector = GetClosestConnector(baseElement, point);
+            if (baseConnector == null)
             {
                 return closestConnectors;
             }
 
-            var found2 = GetClosestConnector(targetElement, found1.Origin);
-            if (found2 == null)
+            var targetConnector = GetClosestConnector(targetElement, baseConnector.Origin);
+            if (targetConnector == null)
             {
                 return closestConnectors;
             }
 
             // The base connector is looked up again from the chosen target connector, so the
             // returned pair are nearest to each other rather than to the seed.
-            found1 = GetClosestConnector(baseElement, found2.Origin);
-            closestConnectors.Add(found1);
-            closestConnectors.Add(found2);
+            baseConnector = GetClosestConnector(baseElement, targetConnector.Origin);
+            closestConnectors.Add(baseConnector);
+            closestConnectors.Add(targetConnector);
 
             return closestConnectors;
         }
@@ -1025,13 +1025,13 @@ namespace Galritra.ClientTools.Revit.Managers
         public XYZ GetFurthestConnectorPoint(ConnectorSet connectorSet, XYZ point)
         {
             XYZ found = point;
-            var closestConnector = GetFurthestConnector(connectorSet, point);
-            if (closestConnector == null)
+            var furthestConnector = GetFurthestConnector(connectorSet, point);
+            if (furthestConnector == null)
             {
                 return found;
             }
 
-            found = closestConnector.Origin;
+            found = furthestConnector.Origin;
             return found;
         }
 
@@ -1265,16 +1265,13 @@ namespace Galritra.ClientTools.Revit.Managers
                 switch (c.Domain)
                 {
                     case Domain.DomainElectrical:
-                        var electricalSystemType = c.ElectricalSystemType;
-                        allowedSystemClassification = electricalSystemType.ToString();
+                        allowedSystemClassification = c.ElectricalSystemType.ToString();
                         break;
                     case Domain.DomainHvac:
-                        var ductSystemType = c.DuctSystemType;
-                        allowedSystemClassification = ductSystemType.ToString();
+                        allowedSystemClassification = c.DuctSystemType.ToString();
                         break;
                     case Domain.DomainPiping:
-                        var pipeSystemType = c.PipeSystemType;
-                        allowedSystemClassification = pipeSystemType.ToString();
+                        allowedSystemClassification = c.PipeSystemType.ToString();
                         break;
                 }
 
@@ -1400,12 +1397,12 @@ namespace Galritra.ClientTools.Revit.Managers
                         continue;
                     }
 
-                    var je = r.Owner;
+                    var neighbour = r.Owner;
                     // The base element is excluded, and each neighbour is added once even when it
                     // is reached through several connectors.
-                    if (!set.Contains(je) && je.Id != baseElement.Id)
+                    if (!set.Contains(neighbour) && neighbour.Id != baseElement.Id)
                     {
-                        set.Insert(je);
+                        set.Insert(neighbour);
                     }
                 }
             }
@@ -1446,12 +1443,12 @@ namespace Galritra.ClientTools.Revit.Managers
                         continue;
                     }
 
-                    var je = r.Owner;
+                    var neighbour = r.Owner;
                     // Only the first valid foreign reference per connector is kept, because the
                     // key is the connector.
-                    if (!dictionary.ContainsKey(c) && je.Id != baseElement.Id)
+                    if (!dictionary.ContainsKey(c) && neighbour.Id != baseElement.Id)
                     {
-                        dictionary.Add(c, je);
+                        dictionary.Add(c, neighbour);
                     }
                 }
             }
@@ -1486,10 +1483,10 @@ namespace Galritra.ClientTools.Revit.Managers
                             continue;
                         }
 
-                        var je = r.Owner;
-                        if (!elements.Contains(je) && je.Id != connector.Owner.Id)
+                        var neighbour = r.Owner;
+                        if (!elements.Contains(neighbour) && neighbour.Id != connector.Owner.Id)
                         {
-                            elements.Add(je);
+                            elements.Add(neighbour);
                         }
                     }
                 }
@@ -1817,8 +1814,7 @@ namespace Galritra.ClientTools.Revit.Managers
 
             foreach (Element e in new FilteredElementCollector(document).OfClass(typeof(ConnectorElement)))
             {
-                var o = (ConnectorElement)e;
-                elements.Add(o);
+                elements.Add((ConnectorElement)e);
             }
 
             return elements;
@@ -1998,10 +1994,10 @@ namespace Galritra.ClientTools.Revit.Managers
                     continue;
                 }
 
-                var elementsAboveLevel = parameterManager.GetParameterValue(level, GalritraBuiltInParameter.LEVEL_IS_BUILDING_STORY);
+                var isBuildingStory = parameterManager.GetParameterValue(level, GalritraBuiltInParameter.LEVEL_IS_BUILDING_STORY);
                 // Levels whose building-story flag reads 0 are left out. A level without the
                 // parameter is kept.
-                if (elementsAboveLevel != null && (int)elementsAboveLevel == 0)
+                if (isBuildingStory != null && (int)isBuildingStory == 0)
                 {
                     continue;
                 }
@@ -2306,8 +2302,7 @@ namespace Galritra.ClientTools.Revit.Managers
         public List<ReferencePlane> GetRefPlanes(Document doc)
         {
             var collector = new FilteredElementCollector(doc).OfClass(typeof(ReferencePlane));
-            var refPlanes = collector.Cast<ReferencePlane>().ToList();
-            return refPlanes;
+            return collector.Cast<ReferencePlane>().ToList();
         }
 
         /// <summary>
@@ -2625,7 +2620,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 // meaning no outer transaction is open. Otherwise the work joins the caller's open
                 // transaction and nothing is committed or rolled back here. The document is taken
                 // from the first element, so all elements are assumed to share it.
-                var hasTransaction = !elementList.FirstOrDefault()!.Document.IsModifiable;
+                var ownsTransaction = !elementList.FirstOrDefault()!.Document.IsModifiable;
                 // A maxDistance of zero means "use the default", which is 10 millimetres; it is
                 // converted to feet below.
                 if (maxDistance.Equals(0))
@@ -2641,8 +2636,8 @@ namespace Galritra.ClientTools.Revit.Managers
 
                 try
                 {
-                    var mm = utilManager.Mm2F(maxDistance);
-                    if (hasTransaction)
+                    var maxDistanceInFeet = utilManager.Mm2F(maxDistance);
+                    if (ownsTransaction)
                     {
                         transaction.Start();
                     }
@@ -2687,10 +2682,10 @@ namespace Galritra.ClientTools.Revit.Managers
                                 Element delete = null;
                                 foreach (var element1 in elements.Values)
                                 {
-                                    // A candidate must lie within mm of this connector and face
+                                    // A candidate must lie within maxDistanceInFeet of this connector and face
                                     // exactly opposite it, within a tolerance of 0.001 on the
                                     // summed basis vectors.
-                                    if (GetConnectorAtPointWithDirection(element1, origin, c.CoordinateSystem.BasisZ, mm) is not { } ca)
+                                    if (GetConnectorAtPointWithDirection(element1, origin, c.CoordinateSystem.BasisZ, maxDistanceInFeet) is not { } ca)
                                     {
                                         continue;
                                     }
@@ -2745,7 +2740,7 @@ namespace Galritra.ClientTools.Revit.Managers
                         } 
                     }
 
-                    if (hasTransaction)
+                    if (ownsTransaction)
                     {
                         // Success here means the commit succeeded, not that any connector was
                         // actually joined. Without an own transaction the result is always true.
@@ -2758,7 +2753,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    if (hasTransaction)
+                    if (ownsTransaction)
                     {
                         // The own transaction is rolled back before the exception is rethrown, so
                         // a failure leaves no partial connections. The rethrown exception keeps

@@ -40,7 +40,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// </returns>
         public IList<Family> GetFamilies(Document document)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithTiming())
             {
@@ -53,7 +53,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                     return null;
                 }
             }
@@ -68,7 +68,7 @@ namespace Galritra.ClientTools.Revit.Managers
             // Returns an empty string when nothing applies or on an error. The type's family-name
             // parameter wins over the element's own name.
             string familyName = string.Empty;
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(element), element)
                                          .WithParameter(nameof(typeElement), typeElement)
                                          .WithTiming())
@@ -91,7 +91,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familyName;
@@ -109,7 +109,7 @@ namespace Galritra.ClientTools.Revit.Managers
         public Family GetExistingFamily(Document document, string familyName)
         {
             Family retVal = null;
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(familyName), familyName)
                                          .WithTiming())
@@ -141,7 +141,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
             }
 
@@ -154,7 +154,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <returns>A family symbol (or was there originally a family type here).</returns>
         public FamilySymbol GetFamilySymbolFromFamily(Family family, string symbolName)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(family), family)
                                          .WithParameter(nameof(symbolName), symbolName)
                                          .WithTiming())
@@ -181,7 +181,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familySymbol;
@@ -194,7 +194,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <param name="symbolName">Name of the symbol.</param>
         public FamilySymbol GetFamilySymbolFromFamily(Document document, string familyName, string symbolName)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(familyName), familyName)
                                          .WithParameter(nameof(symbolName), symbolName)
@@ -207,7 +207,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                     return null;
                 }
             }
@@ -218,7 +218,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <returns>A list of family symbols (or, was there originally here a family types).</returns>
         public IList<FamilySymbol> GetFamilySymbols(Document document)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithTiming())
             {
@@ -230,7 +230,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                     return null;
                 }
             }
@@ -241,7 +241,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// <returns>A list of family symbols (or, was there family types).</returns>
         public IList<FamilySymbol> GetFamilySymbols(Family family)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(family), family)
                                          .WithTiming())
             {
@@ -260,7 +260,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familySymbols;
@@ -275,7 +275,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// </param>
         public IList<FamilySymbol> GetFamilySymbolsWithFamilyName(Document document, string familyName)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(familyName), familyName)
                                          .WithTiming())
@@ -311,7 +311,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familySymbols;
@@ -335,7 +335,7 @@ namespace Galritra.ClientTools.Revit.Managers
             // created if null. Note that this method appends to partDefinition.Parameters and
             // rewrites material references in place, so calling it twice with the same definition
             // adds the id parameter twice.
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(partDefinition), partDefinition)
                                          .WithParameter(nameof(idParameterName), idParameterName)
@@ -390,8 +390,8 @@ namespace Galritra.ClientTools.Revit.Managers
                         foreach (var parm in partDefinition.Parameters)
                         {
                             var successful = false;
-                            var value = parameterManager.GetParameter(familySymbol, parm.Name);
-                            if (value != null)
+                            var symbolParameter = parameterManager.GetParameter(familySymbol, parm.Name);
+                            if (symbolParameter != null)
                             {
                                 if (parm.ValueType == ParameterValueType.Element)
                                 {
@@ -413,7 +413,7 @@ namespace Galritra.ClientTools.Revit.Managers
                                     }
                                 }
 
-                                successful = parameterManager.SetParameterValue(value, parm.Value);
+                                successful = parameterManager.SetParameterValue(symbolParameter, parm.Value);
                             }
                             // FamilyName and TypeName are expected to have no matching parameter
                             // on the type, so their failures are not reported.
@@ -487,7 +487,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familySymbol;
@@ -504,7 +504,7 @@ namespace Galritra.ClientTools.Revit.Managers
         {
             ElementType newType = null;
 
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(typeInfo), typeInfo)
                                          .WithTiming())
@@ -512,7 +512,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 var parameterNames = new List<string>();
                 if (typeInfo is null || typeInfo.Count() == 0)
                 {
-                    _ = methodTimer.LogException(new ArgumentNullException(nameof(typeInfo)));
+                    _ = executionBlock.LogException(new ArgumentNullException(nameof(typeInfo)));
                     return newType;
                 }
 
@@ -551,12 +551,12 @@ namespace Galritra.ClientTools.Revit.Managers
                     }
                     catch (Exception ex)
                     {
-                        _ = methodTimer.LogException(ex);
+                        _ = executionBlock.LogException(ex);
                     }
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
             }
 
@@ -601,7 +601,7 @@ namespace Galritra.ClientTools.Revit.Managers
             // Placement depends on FamilyPlacementType. When level is null, the one closest to the
             // origin's elevation is used. Returns null when the instance is not valid, and on an
             // exception it returns whatever was created before the failure.
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(familySymbol), familySymbol)
                                          .WithParameter(nameof(level), level)
                                          .WithParameter(nameof(instancePlacement), instancePlacement)
@@ -746,7 +746,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
 
                 return familyInstance;
@@ -774,16 +774,16 @@ namespace Galritra.ClientTools.Revit.Managers
         public PartType GetRvtPartType(FamilyInstance familyInstance)
         {
             // -1 cast to PartType means unknown.
-            PartType u_type = (PartType)(-1);
+            PartType partType = (PartType)(-1);
             if (familyInstance is null)
-                return u_type;
+                return partType;
 
             var familySymbol = familyInstance.Symbol;
             if (familySymbol is null)
-                return u_type;
+                return partType;
 
-            u_type = this.GetRvtPartType(familySymbol);
-            return u_type;
+            partType = this.GetRvtPartType(familySymbol);
+            return partType;
         }
 
         /// <summary>
@@ -793,24 +793,24 @@ namespace Galritra.ClientTools.Revit.Managers
         /// </summary>
         public PartType GetRvtPartType(FamilySymbol familySymbol)
         {
-            PartType u_type = (PartType)(-1);
+            PartType partType = (PartType)(-1);
             if (familySymbol is null)
-                return u_type;
+                return partType;
 
             var family = familySymbol.Family;
-            var uType = parameterManager.GetParameter(family, GalritraBuiltInParameter.UOB_DataExchangeID);
-            if (uType is null)
-                return u_type;
+            var dataExchangeIdParameter = parameterManager.GetParameter(family, GalritraBuiltInParameter.UOB_DataExchangeID);
+            if (dataExchangeIdParameter is null)
+                return partType;
 
-            u_type = (PartType)uType.AsInteger();
-            if (u_type == PartType.MultiPort)
+            partType = (PartType)dataExchangeIdParameter.AsInteger();
+            if (partType == PartType.MultiPort)
             {
                 var val = parameterManager.GetParameterValue(familySymbol, "IfcExportType");
                 if (val != null && val.ToString() == "TRANSITION")
-                    u_type = PartType.Transition;
+                    partType = PartType.Transition;
             }
 
-            return u_type;
+            return partType;
         }
 
         /// <summary>Sets a part definition materials.</summary>
@@ -841,10 +841,8 @@ namespace Galritra.ClientTools.Revit.Managers
             if (partDefinition.Materials != null &&
                 partDefinition.Materials.Count > 0)
             {
-                foreach (var mat in partDefinition.Materials)
+                foreach (var materialDef in partDefinition.Materials)
                 {
-                    var materialDef = mat;
-
                     var materialElement = this.elementManager.GetMaterialByName(document, materialDef.Name);
                     if (materialElement is null)
                     {
@@ -965,7 +963,7 @@ namespace Galritra.ClientTools.Revit.Managers
         /// </summary>
         private ElementId GetElmentIdFromName(Document document, string name)
         {
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(name), name)
                                          .WithTiming())
@@ -976,12 +974,12 @@ namespace Galritra.ClientTools.Revit.Managers
                                                                     .ToList();
 
                     var element = col.FirstOrDefault(e => e.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase));
-                    return element != null ? element.Id : new ElementId(-1);
+                    return element != null ? element.Id : ElementId.InvalidElementId;
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
-                    return new ElementId(-1);
+                    _ = executionBlock.LogException(ex);
+                    return ElementId.InvalidElementId;
                 }
             }
         }
@@ -997,7 +995,7 @@ namespace Galritra.ClientTools.Revit.Managers
         {
             ElementType newType = null;
 
-            using (var methodTimer = this.monitoredExecutionContext.MonitorMethod(this)
+            using (var executionBlock = this.monitoredExecutionContext.MonitorMethod(this)
                                          .WithParameter(nameof(document), document)
                                          .WithParameter(nameof(familySymbols), familySymbols)
                                          .WithParameter(nameof(parameternames), parameternames)
@@ -1091,7 +1089,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
                 catch (Exception ex)
                 {
-                    _ = methodTimer.LogException(ex);
+                    _ = executionBlock.LogException(ex);
                 }
             }
 

@@ -434,7 +434,7 @@ namespace Galritra.ClientTools.Revit.Managers
                 }
             }
 
-            return -1;
+            return ElementId.InvalidElementId.IntegerValue;
         }
 
         /// <summary>
@@ -1111,13 +1111,13 @@ namespace Galritra.ClientTools.Revit.Managers
                                                         .WithParameter("bindCategory", bindCategory)
                                                         .WithTiming())
             {
-                var fileOpened = AccessOrCreateExternalSharedParameterFile(document);
-                if (fileOpened == null)
+                var definitionFile = AccessOrCreateExternalSharedParameterFile(document);
+                if (definitionFile == null)
                 {
                     return null;
                 }
 
-                var definitionGroups = fileOpened.Groups;
+                var definitionGroups = definitionFile.Groups;
                 var group = definitionGroups.get_Item(parameterData.Group);
                 if (group == null)
                 {
@@ -1351,8 +1351,7 @@ namespace Galritra.ClientTools.Revit.Managers
                     }
                 }
 
-                var paramResult = SetParameterValue(element, param.Name, param.Value);
-                result |= paramResult;
+                result |= SetParameterValue(element, param.Name, param.Value);
             }
             return result;
         }
@@ -1564,8 +1563,7 @@ namespace Galritra.ClientTools.Revit.Managers
             }
 
             document.Application.SharedParametersFilename = path;
-            var sharedParameterDefinitions = document.Application.OpenSharedParameterFile();
-            return sharedParameterDefinitions;
+            return document.Application.OpenSharedParameterFile();
         }
 
         /// <summary>
@@ -1588,8 +1586,7 @@ namespace Galritra.ClientTools.Revit.Managers
             }
 
             document.Application.SharedParametersFilename = sharedParameterFilename;
-            var sharedParameterDefinitions = document.Application.OpenSharedParameterFile();
-            return sharedParameterDefinitions;
+            return document.Application.OpenSharedParameterFile();
         }
 
         /// <summary>

@@ -813,7 +813,7 @@ internal class SystemManager : ISystemManager
 
         if (!string.IsNullOrEmpty(name))
         {
-            ConduitType mepCurveType = conduitTypes.FirstOrDefault(cableTrayType => cableTrayType.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            ConduitType mepCurveType = conduitTypes.FirstOrDefault(conduitType => conduitType.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
             if (mepCurveType != null)
             {
                 return mepCurveType;
@@ -1449,9 +1449,9 @@ internal class SystemManager : ISystemManager
     {
         ElementId result = ElementId.InvalidElementId;
 
-        if (new FilteredElementCollector(this.document).OfClass(typeof(PipingSystemType)).First() is MEPSystemType mechanicalSystemType)
+        if (new FilteredElementCollector(this.document).OfClass(typeof(PipingSystemType)).First() is MEPSystemType pipingSystemType)
         {
-            result = mechanicalSystemType.Id;
+            result = pipingSystemType.Id;
         }
 
         return result;
