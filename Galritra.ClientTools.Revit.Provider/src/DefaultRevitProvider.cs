@@ -344,8 +344,7 @@ namespace Galritra.ClientTools.Revit.Provider
             // through the typed overload.
             if (from is GalritraDisplayUnitType)
             {
-                GalritraDisplayUnitType to = (GalritraDisplayUnitType)from;
-                return ConvertToApi(value, to);
+                return ConvertToApi(value, (GalritraDisplayUnitType)from);
             }
             else if (from is Parameter)
             {
@@ -357,8 +356,7 @@ namespace Galritra.ClientTools.Revit.Provider
             }
             else if (from is DisplayUnitType)
             {
-                DisplayUnitType temp = (DisplayUnitType)from;
-                displayUnitType = temp;
+                displayUnitType = (DisplayUnitType)from;
             }
             else
             {
@@ -503,7 +501,7 @@ namespace Galritra.ClientTools.Revit.Provider
         {
             InternalDefinition internalDefinition = definition as InternalDefinition;
 
-            return (BuiltInParameter?)internalDefinition?.BuiltInParameter == (BuiltInParameter)builtInParameter;
+            return internalDefinition?.BuiltInParameter == (BuiltInParameter)builtInParameter;
         }
 
         public virtual ExternalDefinitionCreationOptions CreateExternalDefinitionCreationOptions(string name, GalritraParameterType parameterType)

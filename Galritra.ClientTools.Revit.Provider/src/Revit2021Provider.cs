@@ -104,8 +104,7 @@ namespace Galritra.ClientTools.Revit.Provider
             
             // GalritraUnitType.Default resolves to SpecTypeId.Custom in the spec table. A category
             // missing from that table resolves to null and is passed to SetSpec as is.
-            var forgeTypeIdSetTo = GetForgeTypeId(revitUnitType);
-            fieldBuilder.SetSpec(forgeTypeIdSetTo);
+            fieldBuilder.SetSpec(GetForgeTypeId(revitUnitType));
         }
 
         /// <summary>

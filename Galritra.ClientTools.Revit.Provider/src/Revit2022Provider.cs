@@ -104,8 +104,7 @@ namespace Galritra.ClientTools.Revit.Provider
         /// </summary>
         public override FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, ExternalDefinition externalDefinition, GalritraBuiltInParameterGroup builtInParameterGroup, bool isInstance)
         {
-            var famPar = familyManager.AddParameter(externalDefinition, GetForgeTypeId(builtInParameterGroup), isInstance);
-            return famPar;
+            return familyManager.AddParameter(externalDefinition, GetForgeTypeId(builtInParameterGroup), isInstance);
         }
 
 
@@ -114,8 +113,7 @@ namespace Galritra.ClientTools.Revit.Provider
         /// </summary>
         public override FamilyParameter AddFamilyManagerParameter(FamilyManager familyManager, string name, GalritraBuiltInParameterGroup builtInParameterGroup, GalritraParameterType parameterType, bool isInstance)
         {
-            var famPar = familyManager.AddParameter(name, GetForgeTypeId(builtInParameterGroup), GetForgeTypeId(parameterType), isInstance);
-            return famPar;
+            return familyManager.AddParameter(name, GetForgeTypeId(builtInParameterGroup), GetForgeTypeId(parameterType), isInstance);
         }
         
         /// <summary>
@@ -125,8 +123,7 @@ namespace Galritra.ClientTools.Revit.Provider
         public override bool InsertParameterBinding(BindingMap bindingMap, Definition definition, Binding elementBinding, 
             GalritraBuiltInParameterGroup parameterGroup)
         {
-            var inserted = bindingMap.Insert(definition, elementBinding, GetForgeTypeId(parameterGroup));
-            return inserted;
+            return bindingMap.Insert(definition, elementBinding, GetForgeTypeId(parameterGroup));
         }
 
 
@@ -136,8 +133,7 @@ namespace Galritra.ClientTools.Revit.Provider
         public override ExternalDefinitionCreationOptions CreateExternalDefinitionCreationOptions(string name,
             GalritraParameterType parameterType)
         {
-            var definitionCreationOptions = new ExternalDefinitionCreationOptions(name, GetForgeTypeId(parameterType));
-            return definitionCreationOptions;
+            return new ExternalDefinitionCreationOptions(name, GetForgeTypeId(parameterType));
         }
 
 
