@@ -36,7 +36,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
         public virtual IList<Element> GetSelectionByParameterHasValue(UIDocument uiDocument, int parameterId,
             bool invert)
         {
-            using (var monEx = monitoredExecutionContext.MonitorMethod<DefaultRevitUIProvider>("GetSelectionByParameterHasValue")
+            using (var executionBlock = monitoredExecutionContext.MonitorMethod<DefaultRevitUIProvider>("GetSelectionByParameterHasValue")
                 .WithParameter("uiDocument", uiDocument)
                 .WithParameter("parameterId", parameterId)
                 .WithParameter("invert", invert)
@@ -83,7 +83,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                 {
                     // On failure the list gathered so far is returned, possibly empty or
                     // unfiltered.
-                    monEx.LogException(ex);
+                    executionBlock.LogException(ex);
                     return result;
                 }
             }

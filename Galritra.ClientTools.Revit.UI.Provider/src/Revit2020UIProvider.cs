@@ -37,13 +37,13 @@ namespace Galritra.ClientTools.Revit.UI.Provider
             {
                 // Returned as-is when the document is null or the query throws, so callers get an
                 // empty list rather than an exception.
-                var collector = new List<Element>();
+                var result = new List<Element>();
 
                 try
                 {
                     if (uiDocument is null)
                     {
-                        return collector;
+                        return result;
                     }
 
                     // With invert set, the rule keeps elements whose parameter has no value
@@ -55,15 +55,15 @@ namespace Galritra.ClientTools.Revit.UI.Provider
 
                     // Scoped to the active view and to instances only; element types are never
                     // returned here.
-                    collector = new FilteredElementCollector(uiDocument.Document, uiDocument.ActiveView.Id)
+                    result = new FilteredElementCollector(uiDocument.Document, uiDocument.ActiveView.Id)
                         .WhereElementIsNotElementType()
                         .WherePasses(elementParameterFilter).ToElements().ToList();
-                    return collector;
+                    return result;
                 }
                 catch (Exception e)
                 {
                     monitoredExecutionBlock.LogException(e);
-                    return collector;
+                    return result;
                 }
             }
         }
@@ -78,13 +78,13 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                        .WithParameter("invert", invert)
                        .WithTiming())
             {
-                var collector = new List<Element>();
+                var result = new List<Element>();
 
                 try
                 {
                     if (uiDocument is null)
                     {
-                        return collector;
+                        return result;
                     }
 
                     // Only the name is used below (the element's Name, or the built-in parameter's
@@ -117,7 +117,7 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                                 elementParameter.StorageType == StorageType.String &&
                                 string.IsNullOrEmpty(elementParameter.AsString()) == invert))
                         {
-                            collector.Add(element);
+                            result.Add(element);
                         }
                     }
 
@@ -156,17 +156,17 @@ namespace Galritra.ClientTools.Revit.UI.Provider
                             {
                                 // Adds the type, not the instance, once for each qualifying
                                 // instance, so a type can appear several times.
-                                collector.Add(element);
+                                result.Add(element);
                             }
                         }
                     }
 
-                    return collector;
+                    return result;
                 }
                 catch (Exception e)
                 {
                     monitoredExecutionBlock.LogException(e);
-                    return collector;
+                    return result;
                 }
             }
         }
