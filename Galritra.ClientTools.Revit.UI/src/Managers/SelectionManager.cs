@@ -158,7 +158,7 @@ namespace Galritra.ClientTools.Revit.UI.Managers
                             // list says.
                             if ((allowNested || fi.SuperComponent == null) &&
                                 (familyNamesToFilter == null || 
-                                !familyNamesToFilter.Contains((element as FamilyInstance).Symbol.FamilyName, StringComparer.InvariantCultureIgnoreCase))) {
+                                !familyNamesToFilter.Contains(fi.Symbol.FamilyName, StringComparer.InvariantCultureIgnoreCase))) {
                                 elementCollection.Add(element);
                             }
                         } else {
@@ -257,7 +257,7 @@ namespace Galritra.ClientTools.Revit.UI.Managers
                         }
 
                         // ParameterId is taken as a raw integer id.
-                        var fValue = new ParameterValueProvider(new ElementId(filterCriterium.ParameterId));
+                        var valueProvider = new ParameterValueProvider(new ElementId(filterCriterium.ParameterId));
                         FilterRule fRule;
                         switch (filterCriterium.FilterValueType) {
                             case FilterValueType.Int:
@@ -265,17 +265,17 @@ namespace Galritra.ClientTools.Revit.UI.Managers
                                 // YesNo parameters are stored as integers, so the value must be
                                 // "0" or "1". A non-numeric value throws FormatException, which is
                                 // logged and rethrown.
-                                fRule = new FilterIntegerRule(fValue, numericFilter, int.Parse(filterCriterium.Value));
+                                fRule = new FilterIntegerRule(valueProvider, numericFilter, int.Parse(filterCriterium.Value));
                                 break;
                             case FilterValueType.Double:
                                 // Doubles within 0.000001 of each other count as equal. For
                                 // example, 2.0000005 equals 2. Parsing uses the current culture.
-                                fRule = new FilterDoubleRule(fValue, numericFilter, double.Parse(filterCriterium.Value), 0.000001);
+                                fRule = new FilterDoubleRule(valueProvider, numericFilter, double.Parse(filterCriterium.Value), 0.000001);
                                 break;
                             default:
                                 // String rule creation is delegated to the provider, so case
                                 // sensitivity can be handled according to the host version.
-                                fRule = revitProvider.GetFilterStringRule(fValue, stringFilter, filterCriterium.Value, filterCriterium.CaseSensitive);
+                                fRule = revitProvider.GetFilterStringRule(valueProvider, stringFilter, filterCriterium.Value, filterCriterium.CaseSensitive);
                                 break;
                         }
 
