@@ -9,10 +9,7 @@ namespace Galritra.Core
     {
         public static Guard<Guid> IsNotNullOrEmpty(this Guard<Guid> guard)
         {
-            var guidEmpty = Guid.Empty;
-            var guidValue = guard.Value;
-
-            if (guidValue != guidEmpty)
+            if (guard.Value != Guid.Empty)
             {
                 return guard;
             }
