@@ -1082,16 +1082,16 @@ namespace Galritra.Revit.Ribbon.API {
             }
         }
 
-        private Dictionary<string, string> GetProperties(Button button, object returnValue)
+        private Dictionary<string, string> GetProperties(Button button, object itemData)
         {
-            using (var block = _executionContext.MonitorMethod<RibbonCreator>(nameof(GetProperties)).WithParameter(nameof(button), button).WithParameter(nameof(returnValue), returnValue).WithTiming())
+            using (var block = _executionContext.MonitorMethod<RibbonCreator>(nameof(GetProperties)).WithParameter(nameof(button), button).WithParameter(nameof(itemData), itemData).WithTiming())
             {
                 var properties = new Dictionary<string, string>();
 
                 try
                 {
-                    var ribbonItemData = returnValue as RibbonItemData;
-                    var buttonData = returnValue as ButtonData;
+                    var ribbonItemData = itemData as RibbonItemData;
+                    var buttonData = itemData as ButtonData;
 
                     // GetProperties also writes Name, ToolTip, LongDescription and ToolTipImage
                     // onto the data object. It must be given a RibbonItemData, or the null
@@ -1136,7 +1136,7 @@ namespace Galritra.Revit.Ribbon.API {
                         }
                         else
                         {
-                            var textBoxData = returnValue as TextBoxData;
+                            var textBoxData = itemData as TextBoxData;
                             if (textBoxData != null)
                             {
                                 textBoxData.Image = bitmapImage;
@@ -1205,18 +1205,17 @@ namespace Galritra.Revit.Ribbon.API {
                     Dictionary<string, string> properties = pushButtonData.GetProperties();
                     if (properties != null)
                     {
-                        Autodesk.Windows.RibbonItem awPushButton = pushButtonItem;
-                        if (awPushButton != null)
+                        if (pushButtonItem != null)
                         {
                             // Only Params and Feature are copied onto pulldown and split children.
                             if (properties.ContainsKey("Params"))
                             {
-                                awPushButton.SetParams(properties["Params"]);
+                                pushButtonItem.SetParams(properties["Params"]);
                             }
 
                             if (properties.ContainsKey("Feature"))
                             {
-                                awPushButton.SetFeature(properties["Feature"]);
+                                pushButtonItem.SetFeature(properties["Feature"]);
                             }
                         }
                     }
