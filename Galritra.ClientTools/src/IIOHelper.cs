@@ -62,7 +62,7 @@ namespace Galritra.ClientTools
         void KillFile(string fileName);
         void MoveFile(string sourceName, string targetName);
         /// <summary>
-        /// Percent scales both dimensions, so 50 turns a 200 by 100 bitmap into 100 by 50.
+        /// Percent is a factor that scales both dimensions, so 0.5 turns a 200 by 100 bitmap into 100 by 50.
         /// </summary>
         Bitmap ResizeBitmap(Bitmap bitmapToResize, double percent);
         Bitmap ResizeBitmap(Bitmap bitmapToResize, Size size);
