@@ -33,29 +33,14 @@ namespace Galritra.ClientTools
                 while (!sr.EndOfStream)
                 {
                     //need to allow for delimiters within a quoted cell value eg "part 1, part 2"
-                    string[] rows = sr.ReadLine().Split(delimiter);
+                    string[] rows = JoinQuoted(sr.ReadLine().Split(delimiter), delimiter);
 
                     DataRow dr = dt.NewRow();
-                    int row = 0;
                     // Cells are filled per header, so extra fields in a row are dropped and
                     // missing ones become empty strings.
                     for (int i = 0; i < headers.Length; i++)
                     {
-                        dr[i] = row <= rows.Length - 1 ? rows[row] : string.Empty;
-                        // A cell that opens with a quote but does not close it was split at an
-                        // embedded delimiter; later pieces are glued back with the delimiter until
-                        // one ends with a quote or the row runs out. Quotes are kept in the value.
-                        if (dr[i].ToString().StartsWith("\"") && !dr[i].ToString().EndsWith("\"") && row < rows.Length - 1)
-                        {
-                            do
-                            {
-                                row++;
-                                dr[i] = string.Format("{0}{1}{2}", dr[i], delimiter, rows[row]);
-                            } while (!dr[i].ToString().EndsWith("\"") && row < rows.Length - 1);
-                        }
-                        // Moves past the last piece consumed, so the next column starts after a
-                        // rejoined quoted value.
-                        row += 1;
+                        dr[i] = i < rows.Length ? rows[i] : string.Empty;
                     }
                     dt.Rows.Add(dr);
                 }
@@ -63,6 +48,11 @@ namespace Galritra.ClientTools
             return dt;
         }
 
+        /// <summary>
+        /// A cell that opens with a quote but does not close it was split at an embedded delimiter;
+        /// later pieces are glued back with the delimiter until one ends with a quote or the line
+        /// runs out. Quotes are kept in the value.
+        /// </summary>
         private static string[] JoinQuoted(string[] parts, char delimiter)
         {
             List<string> joined = new List<string>();
