@@ -893,41 +893,34 @@ namespace Galritra.ClientTools
         /// <param name="deleteZip">flag determines if the zip file should be deleted</param>
         public void Unzip(string zipFile, string destination, bool deleteZip)
         {
-            try
+            ICollection<ZipEntry> list = new List<ZipEntry>();
+            using (ZipFile objZip = new ZipFile(zipFile))
             {
-                ICollection<ZipEntry> list = new List<ZipEntry>();
-                using (ZipFile objZip = new ZipFile(zipFile))
+                list = objZip.Entries;
+                // Every entry's resolved path is checked before anything is written, so one
+                // entry that escapes the destination stops the whole extraction.
+                EnsureEntriesInsideFolder(list, destination, false);
+                objZip.ExtractAll(destination, ExtractExistingFileAction.OverwriteSilently);
+            }
+            //pause temporarily so that files have release before we delete them
+            if (deleteZip)
+            {
+                foreach (ZipEntry entry in list)
                 {
-                    list = objZip.Entries;
-                    // Every entry's resolved path is checked before anything is written, so one
-                    // entry that escapes the destination stops the whole extraction.
-                    EnsureEntriesInsideFolder(list, destination, false);
-                    objZip.ExtractAll(destination, ExtractExistingFileAction.OverwriteSilently);
-                }
-                //pause temporarily so that files have release before we delete them
-                if (deleteZip)
-                {
-                    foreach (ZipEntry entry in list)
+                    if (!entry.IsDirectory)
                     {
-                        if (!entry.IsDirectory)
+                        string file = entry.FileName;
+                        if (!File.Exists(Path.Combine(destination, file)))
                         {
-                            string file = entry.FileName;
-                            if (!File.Exists(Path.Combine(destination, file)))
-                            {
-                                // Waits half a second per entry whose file is not yet visible,
-                                // giving handles time to close before the zip is deleted.
-                                System.Threading.Thread.Sleep(500);
-                            }
+                            // Waits half a second per entry whose file is not yet visible,
+                            // giving handles time to close before the zip is deleted.
+                            System.Threading.Thread.Sleep(500);
                         }
                     }
-                    // Any failure, including the path check above, reaches the caller and the zip
-                    // is kept.
-                    File.Delete(zipFile);
                 }
-            }
-            catch (Exception)
-            {
-                throw;
+                // Any failure, including the path check above, reaches the caller and the zip is
+                // kept.
+                File.Delete(zipFile);
             }
         }
 
@@ -979,32 +972,25 @@ namespace Galritra.ClientTools
         /// <param name="deleteZip"></param>
         public void UnzipIterate(string zipFile, string destination, bool deleteZip)
         {
-            try
+            using (ZipFile zip = new ZipFile(zipFile))
             {
-                using (ZipFile zip = new ZipFile(zipFile))
+                // All entries are checked before any is extracted, so an escaping entry leaves
+                // nothing partly written.
+                EnsureEntriesInsideFolder(zip.Entries, destination, false);
+                foreach (ZipEntry entry in zip.Entries)
                 {
-                    // All entries are checked before any is extracted, so an escaping entry leaves
-                    // nothing partly written.
-                    EnsureEntriesInsideFolder(zip.Entries, destination, false);
-                    foreach (ZipEntry entry in zip.Entries)
+                    entry.Extract(destination, ExtractExistingFileAction.OverwriteSilently);
+                    //pause temporarily so that files have release before we delete them
+                    if (!entry.IsDirectory && !File.Exists(Path.Combine(destination, entry.FileName)))
                     {
-                        entry.Extract(destination, ExtractExistingFileAction.OverwriteSilently);
-                        //pause temporarily so that files have release before we delete them
-                        if (!entry.IsDirectory && !File.Exists(Path.Combine(destination, entry.FileName)))
-                        {
-                            System.Threading.Thread.Sleep(500);
-                        }
+                        System.Threading.Thread.Sleep(500);
                     }
                 }
-                //clean up
-                if (deleteZip)
-                {
-                    File.Delete(zipFile);
-                }
             }
-            catch (Exception)
+            //clean up
+            if (deleteZip)
             {
-                throw;
+                File.Delete(zipFile);
             }
         }
 
