@@ -608,9 +608,8 @@ namespace Galritra.ClientTools.Revit.Managers
             catch (Exception e)
             {
                 Console.WriteLine(@"Error in ConnectConnector: " + e);
-                // The exception is rethrown wrapped, with the original text as message and only
-                // its inner exception kept.
-                throw new Exception(e.ToString(), e.InnerException);
+                // The exception is rethrown as it is, so callers can catch it by its type.
+                throw;
             }
 
             return connected;
@@ -1677,19 +1676,20 @@ namespace Galritra.ClientTools.Revit.Managers
             foreach (Element element in connected)
             {
                 var pipe = element as MEPCurve;
+                var current = element;
                 while (pipe == null)
                 {
-                    fittingsInBetween.Insert(element);
-                    var connected2 = GetConnectedElements(element);
+                    fittingsInBetween.Insert(current);
+                    var connected2 = GetConnectedElements(current);
 
                     var found = false;
 
-                    // Each step reads the neighbours of the original element, not of the last
-                    // fitting, so the loop ends once no other neighbour exists or a curve is
-                    // found.
+                    // Each step reads the neighbours of the last fitting, skipping the base and the
+                    // fittings already passed, so the loop ends once no unvisited neighbour exists
+                    // or a curve is found.
                     foreach (Element element2 in connected2)
                     {
-                        if (element2.Id.Equals(element.Id))
+                        if (element2.Id.Equals(baseElement.Id) || fittingsInBetween.Contains(element2))
                         {
                             continue;
                         }
@@ -1700,6 +1700,8 @@ namespace Galritra.ClientTools.Revit.Managers
                         {
                             break;
                         }
+
+                        current = element2;
                     }
 
                     if (!found)
@@ -2577,9 +2579,9 @@ namespace Galritra.ClientTools.Revit.Managers
                             var origin = curveLocation.GetEndPoint(0);
                             var destination = curveLocation.GetEndPoint(1);
                             var vector = destination - origin;
-                            // For other line-located elements the width vector is formed by
-                            // swapping X and Y of the line direction.
-                            transform = TransformBuilder.GetPipeTransform(origin, destination, new XYZ(vector.Y, vector.X, vector.Z));
+                            // For other line-located elements the width vector is the line
+                            // direction turned a quarter to the left in plan, as for model lines.
+                            transform = TransformBuilder.GetPipeTransform(origin, destination, new XYZ(-vector.Y, vector.X, vector.Z));
                         }
                     }
                 }

@@ -881,7 +881,7 @@ namespace Galritra.ClientTools.Revit.Managers
                             break;
 
                         case BindCategory.ProjectInformation:
-                            category = document.Settings.Categories.get_Item(BuiltInCategory.OST_Sheets);
+                            category = document.Settings.Categories.get_Item(BuiltInCategory.OST_ProjectInformation);
                             categorySet.Insert(category);
                             break;
                     }
@@ -1461,7 +1461,10 @@ namespace Galritra.ClientTools.Revit.Managers
             }
             else if (value is string)
             {
-                double.TryParse((value as string).Replace(".", ","), NumberStyles.Any, new CultureInfo("nl-NL"), out result);
+                if (!double.TryParse((value as string).Replace(".", ","), NumberStyles.Any, new CultureInfo("nl-NL"), out result))
+                {
+                    result = double.NaN;
+                }
             }
             else
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 
 namespace Galritra.Core
@@ -24,6 +25,21 @@ namespace Galritra.Core
         public static Guard<T> Require(string argumentName, T value)
         {
             return new Guard<T>(value, argumentName);
+        }
+
+        /// <summary>
+        /// guard.Equals(value) binds to an instance method before any extension method, so the
+        /// typed Equals extensions alone would leave it to object.Equals(object), which returns a
+        /// bool and checks nothing. NaN equals nothing, as in the double guard.
+        /// </summary>
+        public Guard<T> Equals(T otherValue)
+        {
+            if (!EqualityComparer<T>.Default.Equals(Value, otherValue) || Value is double value && double.IsNaN(value))
+            {
+                return ThrowIsNotEqualToException(otherValue);
+            }
+
+            return this;
         }
 
         public Guard<T> IsFalse(Expression<Func<T, bool>> expression)

@@ -103,6 +103,9 @@ namespace Galritra.Revit.Managers.Tests
             Assert.Equal(600, parameters.ConvertFromAPI(GalritraDisplayUnitType.DUT_MILLIMETERS, (double)parameters.GetParameterValue(type, "Width")), 9);
             Assert.True(InTransaction(project, () => parameters.SetParameterValue(type, "Width", "1,5")));
             Assert.Equal(1.5, (double)parameters.GetParameterValue(type, "Width"), 9);
+            // text that is no number sets nothing
+            Assert.False(InTransaction(project, () => parameters.SetParameterValue(type, "Width", "wide")));
+            Assert.Equal(1.5, (double)parameters.GetParameterValue(type, "Width"), 9);
             Assert.False(InTransaction(project, () => parameters.SetParameterValue(type, "NoSuchParameter", 1.0)));
             Assert.False(InTransaction(project, () => parameters.SetParameterValue(type, GalritraBuiltInParameter.SYMBOL_FAMILY_NAME_PARAM, "read only")));
 
@@ -235,6 +238,40 @@ namespace Galritra.Revit.Managers.Tests
             Assert.True(instance.HandOrientation.IsAlmostEqualTo(placement.GetHandOrientation()));
             Assert.Equal(instance.Id.IntegerValue, placement.E_Id);
             Assert.False(InTransaction(project, () => Get<IDisplacementManager>().Displace(instance, new InstancePlacement())));
+        }
+
+        [Fact]
+        public void SharedParameterIsBoundToProjectInformation()
+        {
+            Document project = application.NewProjectDocument(UnitSystem.Metric);
+            var parameters = Get<IParameterManager>();
+            DefinitionFile file = parameters.GetSharedParameterFile(project, Path.Combine(folder, "shared.txt"));
+            Definition definition = file.Groups.Create("IXDELIO").Definitions.Create(new ExternalDefinitionCreationOptions("uob_Project", SpecTypeId.String.Text));
+
+            InTransaction(project, () => parameters.LinkDefinitionToObjects(project, definition, BindCategory.ProjectInformation, "PG_GENERAL", true));
+
+            var binding = (ElementBinding)project.ParameterBindings.get_Item(definition);
+            Assert.Equal(new[] { (int)BuiltInCategory.OST_ProjectInformation }, binding.Categories.Cast<Category>().Select(c => c.Id.IntegerValue));
+        }
+
+        [Fact]
+        public void ElementRulesForLineLocationsAndRefusedConnections()
+        {
+            Document project = application.NewProjectDocument(UnitSystem.Metric);
+            ProjectContent.AddTo(project);
+            var elements = Get<IElementManager>();
+
+            // a wall along Y gets its width to the left in plan and its Z axis up, as a model line does
+            Wall wall = InTransaction(project, () => Wall.Create(project, Line.CreateBound(XYZ.Zero, new XYZ(0, 10, 0)), ElementId.InvalidElementId, false));
+            Transform transform = elements.GetTransform(wall);
+            Assert.True(transform.BasisY.IsAlmostEqualTo(-XYZ.BasisX));
+            Assert.True(transform.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
+
+            // the host's refusal reaches the caller as the host's own exception
+            ElementId pipeType = new FilteredElementCollector(project).OfClass(typeof(PipeType)).FirstElementId();
+            Pipe pipe = InTransaction(project, () => Pipe.Create(project, ElementId.InvalidElementId, pipeType, ElementId.InvalidElementId, XYZ.Zero, new XYZ(10, 0, 0)));
+            Connector connector = pipe.ConnectorManager.Lookup(0);
+            InTransaction(project, () => Assert.Throws<Autodesk.Revit.Exceptions.InvalidOperationException>(() => elements.ConnectConnector(connector, connector, true, false)));
         }
 
         private class ToleranceComparer : IEqualityComparer<double>
